@@ -1,0 +1,20 @@
+[System.Serializable]
+public class MoneyDisplay : UnityEngine.MonoBehaviour
+{
+    public PointsAndMoney PAndM;
+    public MoneyDisplay()
+    {
+    }
+    /// <summary>
+    /// Runs every frame, so the label follows money changes without any notification.
+    /// </summary>
+    public virtual void Update()
+    {
+        UnityEngine.Component component          = this;
+        // Concatenating with an empty string turns the money value into text for the label.
+        component.guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, PAndM.money);
+    }
+    public virtual void Main()
+    {
+    }
+}

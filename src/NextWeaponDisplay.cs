@@ -1,0 +1,23 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class NextWeaponDisplay : MonoBehaviour
+{
+	public Player player;
+	public PointsAndMoney PAndM;
+	public int nextWeapon;
+
+	public virtual void Update()
+	{
+		if (player.arrayOfNextWeapons.length > 0)
+		{
+			// lerpedPoints is used rather than points, so the countdown follows the displayed
+			// points; a negative result is shown as it is.
+			nextWeapon = checked((int) (player.weaponAwards[player.currentAwardedWeapon] - PAndM.lerpedPoints));
+			guiText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Next Weapon in ", nextWeapon), " points");
+		}
+		else guiText.text = "All weapons unlocked!";
+	}
+}
