@@ -33,9 +33,8 @@ public class AISnake : MonoBehaviour
 
     public virtual void Start()
     {
-        // Looks up "Money", while AISlime uses "MoneyCount". The reward SendMessage fails if this
-        // object is absent.
-        this.PAndM = GameObject.Find("Money");
+        // The reward SendMessage fails if this object is absent.
+        this.PAndM = GameObject.Find("MoneyCount");
         GameObject gameObjectBatch;
         gameObjectBatch = this.splatBatch;
         if (null == gameObjectBatch)

@@ -59,6 +59,7 @@ public class Mine : MonoBehaviour
 		if (heat != null) {
 			heat.active = true;
 		}
+		explosionForce.Explode();
 		// Removing the rigidbody and then the sphere collider stops any more physics or contact
 		// from the leftover splat.
 		Destroy(GetComponent(typeof(Rigidbody)));

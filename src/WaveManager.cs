@@ -74,9 +74,9 @@ public class WaveManager : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		// After the last defined wave, play wraps back; NewWave then increments to wave 3, so
-		// index 2 is used.
-		if (currentWave > Extensions.get_length(WaveData)) currentWave = 2;
+		// Once the last defined wave is reached, play wraps back; NewWave then increments to wave
+		// 3, so index 2 is used.
+		if (currentWave >= Extensions.get_length(WaveData)) currentWave = 2;
 		emptySpawns = 0;
 		foreach (Spawn spawn in allSpawns)
 		{
@@ -106,6 +106,8 @@ public class WaveManager : MonoBehaviour
 			{
 				StartCoroutine_Auto(NewWave());
 				sentNewWave = true;
+				shop.SetActiveRecursively(true);
+				shopSpecialChart.SetActiveRecursively(false);
 			}
 		}
 	}
