@@ -59,7 +59,6 @@ public class WaveManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		StartCoroutine_Auto(NewWave());
 		allSpawns = UnityEngine.Object.FindObjectsOfType(typeof(Spawn)) as Spawn[];
 		foreach (Spawn spawn in allSpawns)
 		{
@@ -70,6 +69,8 @@ public class WaveManager : MonoBehaviour
 			if (spawn.enemyType == EnemyType.EliteSnake) eliteSnakeSpawnsAmount = checked(eliteSnakeSpawnsAmount + 1);
 			if (spawn.enemyType == EnemyType.EliteBomb) eliteBombSpawnsAmount = checked(eliteBombSpawnsAmount + 1);
 		}
+		// The first wave is sent once the spawns are counted, so its counts can be split among them.
+		StartCoroutine_Auto(NewWave());
 	}
 	
 	public virtual void Update()

@@ -206,6 +206,23 @@ namespace UnityEngine
 
 		internal static void ResetState() { contacts = new Dictionary<(Collider, Collider), bool>(pairComparer); }
 
+		/// <summary>The project's layer collision matrix: pairs of layers that pass through each other.</summary>
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			var key = (System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2));
+			if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+		}
+
+		static bool Ignored(Collider a, Collider b)
+		{
+			int la = a.gameObject.layer, lb = b.gameObject.layer;
+			return ignoredLayers.Contains((System.Math.Min(la, lb), System.Math.Max(la, lb)));
+		}
+
 		/// <summary>Colliders that take part: on active scene objects, enabled, not destroyed.</summary>
 		static List<Collider> Colliders()
 		{
@@ -263,7 +280,7 @@ namespace UnityEngine
 				if (length <= reach) continue;
 				var others = new List<Collider>();
 				for (int j = 0; j < owners.Length; j++)
-					if (!colliders[j].isTrigger && !ReferenceEquals(owners[j], body)) others.Add(colliders[j]);
+					if (!colliders[j].isTrigger && !ReferenceEquals(owners[j], body) && !Ignored(own, colliders[j])) others.Add(colliders[j]);
 				if (Cast(s.center, dir, allowed + reach, ~0, others, out RaycastHit hit))
 					allowed = System.Math.Max(0, System.Math.Min(allowed, hit.distance - reach));
 			}
@@ -353,6 +370,7 @@ namespace UnityEngine
 					Rigidbody ra = bodies[i], rb = bodies[j];
 					if ((object)ra == null && (object)rb == null || ReferenceEquals(ra, rb)) continue;
 					Collider a = colliders[i], b = colliders[j];
+					if (Ignored(a, b)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					bool dynA = Dynamic(ra), dynB = Dynamic(rb);
 					if (!trigger && !dynA && !dynB) continue;
