@@ -29,6 +29,8 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
+		public override int GetHashCode() { return base.GetHashCode(); }
+
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
