@@ -82,7 +82,7 @@ public static class Scenes
 		oilFire.fire = Emitter("Fire", oil);
 		oilFire.hp = 1;
 		oilFire.damageSelf = false;   // a puddle has no parent to burn
-		oilFire.mask = Mask(PuddleLayer, EnemyLayer);
+		oilFire.mask = Mask(PuddleLayer, EnemyLayer, 2);
 		Host.Prefab(oil);
 		GameObject chemicals = Puddle("Chemicals Puddle");
 		chemicals.AddComponent<ChemicalPuddle>();
@@ -480,13 +480,13 @@ public static class Scenes
 		p.splat = Emitter("SplatParticle", p.go);
 		// Takes bullets and flames while the body is a trigger; burning, it hurts its parent.
 		GameObject extra = Obj("ExtraCollider", p.go);
-		extra.layer = EnemyLayer;
+		extra.layer = 2;   // Ignore Raycast: a blast's OverlapSphere counts the body once
 		extra.AddComponent<SphereCollider>().radius = radius + 0.1f;
 		extra.AddComponent<FlameDamageReceiver>().damage = 0.5f;
 		FireSpreadPoint spread = extra.AddComponent<FireSpreadPoint>();
 		spread.fire = p.fire;
 		spread.hp = 3;
-		spread.mask = Mask(PuddleLayer, EnemyLayer);
+		spread.mask = Mask(PuddleLayer, EnemyLayer, 2);
 		return p;
 	}
 
@@ -525,19 +525,21 @@ public static class Scenes
 		return Host.Prefab(p.go.transform);
 	}
 
-	/// <summary>A head and three segments, each segment hinged to the body ahead of it.</summary>
+	/// <summary>A head and three segments, each hinged to the one behind it; the tail's hinge is free,
+	/// so the tail is the end that takes damage.</summary>
 	static Transform SnakePrefab(string name, float hp, bool elite, Transform explosion)
 	{
 		Parts p = Enemy(name, 0.5f);
 		AISnake ai = Ai<AISnake>(p, hp, 2500, elite, explosion);
 		ai.rotationSpeed = 5;
-		Rigidbody ahead = p.go.rigidbody;
+		HingeJoint hinge = null;
 		for (int i = 1; i <= 3; i++)
 		{
 			Rigidbody body = Body("Segment" + i, 0.4f, p.go, EnemyLayer);
 			body.transform.localPosition = new Vector3(0, 0, -1.1f * i);
 			body.isKinematic = true;   // carried by the head: the stand-in's physics has no joints
-			body.gameObject.AddComponent<HingeJoint>().connectedBody = ahead;
+			if (hinge != null) hinge.connectedBody = body;
+			hinge = body.gameObject.AddComponent<HingeJoint>();
 			body.gameObject.AddComponent<AudioSource>();
 			SnakeSegment segment = body.gameObject.AddComponent<SnakeSegment>();
 			segment.hp = hp / 3;
@@ -545,7 +547,6 @@ public static class Scenes
 			segment.splat = ai.splat;
 			segment.splatParticle = Emitter("SplatParticle", body.gameObject);
 			segment.fire = Emitter("Fire", body.gameObject);
-			ahead = body;
 		}
 		return Host.Prefab(p.go.transform);
 	}
