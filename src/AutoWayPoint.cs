@@ -17,12 +17,7 @@ public class AutoWayPoint : MonoBehaviour
 	{
 		AutoWayPoint closest = null;
 		float closestDistance = Mathf.Infinity;
-		AutoWayPoint[] points = FindObjectsOfType(typeof(AutoWayPoint)) as AutoWayPoint[];
-		if (points == null)
-		{
-			return null;
-		}
-		foreach (AutoWayPoint point in points)
+		foreach (AutoWayPoint point in FindObjectsOfType(typeof(AutoWayPoint)) as AutoWayPoint[])
 		{
 			float distance = Vector3.Distance(point.transform.position, pos);
 			if (distance < closestDistance)
