@@ -17,11 +17,6 @@ namespace Boo.Lang.Runtime
 			return string.Concat(lhs, rhs);
 		}
 
-		public static string op_Addition(object lhs, string rhs)
-		{
-			return string.Concat(lhs, rhs);
-		}
-
 		/// <summary>Truthiness as Boo sees it: null is false, a UnityEngine.Object goes through
 		/// its implicit bool (false once destroyed), a bool is itself, anything else is true.</summary>
 		public static bool ToBool(object o)

@@ -20,13 +20,11 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public enum TextureFormat { Alpha8, ARGB4444, RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { ARGB32 }
 
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
@@ -36,9 +34,6 @@ namespace UnityEngine
 		}
 
 		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
 
 		/// <summary>Writes a block; the colours must number blockWidth x blockHeight, as Unity checks.</summary>
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
@@ -88,7 +83,6 @@ namespace UnityEngine
 	{
 		Material own;
 		public bool enabled = true;
-		public bool castShadows, receiveShadows;
 		public Material sharedMaterial;
 
 		/// <summary>The first read makes this renderer's own copy of the shared material.</summary>
@@ -114,9 +108,7 @@ namespace UnityEngine
 	{
 		public Vector3[] positions = new Vector3[2];
 
-		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public void SetWidth(float start, float end) { }
 		internal override void OnCloned() { base.OnCloned(); positions = (Vector3[])positions.Clone(); }
 	}
 
@@ -128,41 +120,35 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, playOnAwake = true, mute;
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot;
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { lastOneShot = oneShot; }
 	}
 
 	public class AudioLowPassFilter : Behaviour
 	{
 		public float cutoffFrequency = 5000;
-		public float lowpassResonaceQ = 1;
 	}
 
 	public class AnimationState
 	{
 		public string name;
-		public float speed = 1, time, weight;
-		public bool enabled;
+		public float speed = 1;
 	}
 
 	public class Animation : Behaviour
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public bool isPlaying { get; private set; }
-		public bool playAutomatically = true;
 
 		/// <summary>A clip's state, made on first use.</summary>
 		public AnimationState this[string clipName]
@@ -176,7 +162,6 @@ namespace UnityEngine
 		}
 
 		public bool Play() { isPlaying = true; return true; }
-		public bool Play(string clipName) { this[clipName].enabled = true; isPlaying = true; return true; }
 		public void Stop() { isPlaying = false; }
 		internal override void OnCloned() { states = new Dictionary<string, AnimationState>(); }
 	}

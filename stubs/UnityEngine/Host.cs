@@ -224,8 +224,6 @@ namespace UnityEngine
 			return r.handle;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == (object)owner); }
-
 		/// <summary>Runs a coroutine to its next yield and notes what it waits for.</summary>
 		static void Step(Routine r)
 		{
@@ -258,11 +256,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => i.owner == (object)owner && i.method == method);
 		}
 
 		static void RunInvokes()
@@ -391,7 +384,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1;
-		public static float fixedDeltaTime = 0.02f;
 
 		internal static void Advance()
 		{
@@ -430,29 +422,23 @@ namespace UnityEngine
 		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); releaseAfterFrame.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 
 		public static bool GetKey(string name) { return held.Contains(name); }
-		public static bool GetKeyDown(string name) { return down.Contains(name); }
-		public static bool GetKeyUp(string name) { return up.Contains(name); }
 		public static bool GetButton(string name) { return held.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
 		public static bool GetButtonUp(string name) { return up.Contains(name); }
-		public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse " + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse " + button); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
 	}
 
 	public static class Application
 	{
-		public static int loadedLevel { get { return Host.loadedLevel; } }
 		public static string loadedLevelName { get { return Host.loadedLevelName; } }
 		public static void LoadLevel(int index) { Host.RequestLevel(index); }
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
@@ -471,11 +457,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { prefs[key] = value; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
-		public static float GetFloat(string key) { return prefs.TryGetValue(key, out object v) && v is float f ? f : 0; }
-		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static string GetString(string key) { return prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 	}
 
@@ -487,7 +468,7 @@ namespace UnityEngine
 		public static bool fullScreen;
 	}
 
-	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
+	public enum QualityLevel { Good, Beautiful, Fantastic }
 
 	public static class QualitySettings
 	{

@@ -6,15 +6,12 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		public int value;
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 	}
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
@@ -22,7 +19,6 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 
 		/// <summary>The attached rigidbody's transform if there is one, else the collider's.</summary>
 		public Transform transform
@@ -42,23 +38,20 @@ namespace UnityEngine
 		public Vector3 relativeVelocity;
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
-		public GameObject gameObject { get { return transform.gameObject; } }
 	}
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float drag, angularDrag = 0.05f, mass = 1;
-		public bool isKinematic, useGravity = true, freezeRotation;
+		public Vector3 velocity;
+		public float drag, mass = 1;
+		public bool isKinematic, useGravity = true;
 
 		/// <summary>Force added since the last physics step (AddForce, AddExplosionForce).</summary>
 		internal Vector3 force;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
 		public void AddForce(Vector3 force) { this.force += force; }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 
 		/// <summary>
 		/// Within the radius, adds a force of explosionForce * (1 - distance/radius) pointing from the
@@ -80,8 +73,6 @@ namespace UnityEngine
 			if (direction == Vector3.zero) direction = Vector3.up;
 			AddForce(direction * explosionForce * falloff);
 		}
-
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0); }
 	}
 
 	/// <summary>A collider's world shape: a sphere (radius >= 0) or an axis-aligned box (half size).</summary>
@@ -487,7 +478,6 @@ namespace UnityEngine
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
 
 		/// <summary>Nearest collider in the mask along the ray, triggers included, skipping any that contains the origin.</summary>
@@ -498,8 +488,6 @@ namespace UnityEngine
 			if (dir == Vector3.zero || !(distance >= 0)) return false;
 			return Cast(origin, dir, distance, layerMask, Colliders(), out hitInfo);
 		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
 
 		/// <summary>First collider in the mask along start..end, never one that contains start.</summary>
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)

@@ -144,7 +144,6 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) { return Button(position, text, null); }
 		/// <summary>True on the frame of a left click inside the rect (GUI rects count y from the top).</summary>
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
@@ -157,8 +156,8 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true, enabled = true;
-		public float minEmission = 50, maxEmission = 50, minEnergy = 3, maxEnergy = 3, minSize = 0.1f, maxSize = 0.1f;
-		public Vector3 localVelocity, worldVelocity;
+		public float minEmission = 50, maxEmission = 50, minEnergy = 3, maxEnergy = 3;
+		public Vector3 localVelocity;
 		public int particleCount;
 
 		int burst = -1;
@@ -168,8 +167,6 @@ namespace UnityEngine
 
 		/// <summary>A one-frame burst of count particles.</summary>
 		public void Emit(int count) { burst = Mathf.Max(burst, Mathf.Max(count, 0)); }
-
-		public void ClearParticles() { particleCount = 0; }
 
 		// How far sideways of the emitter's axis a collider's closest bounds point may lie.
 		const float Spread = 1;

@@ -11,10 +11,6 @@ namespace UnityScript.Lang
 	{
 		private readonly List<object> items = new List<object>();
 
-		public Array()
-		{
-		}
-
 		public Array(IEnumerable source)
 		{
 			if (source != null)
@@ -53,13 +49,6 @@ namespace UnityScript.Lang
 			object first = items[0];
 			items.RemoveAt(0);
 			return first;
-		}
-
-		/// <summary>Appends the value and returns the new length.</summary>
-		public int Push(object value)
-		{
-			items.Add(value);
-			return items.Count;
 		}
 
 		public IEnumerator GetEnumerator()
