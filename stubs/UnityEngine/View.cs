@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5;
-		public float fieldOfView = 60;
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -18,40 +17,25 @@ namespace UnityEngine
 		}
 
 		// The camera looks straight down (-y) whatever its rotation; screen x runs along world +x,
-		// screen y along world +z. The view's half-height is orthographicSize (orthographic) or
-		// depth * tan(fieldOfView / 2) (perspective, depth below the camera), and its half-width is
+		// screen y along world +z. The view's half-height is orthographicSize and its half-width is
 		// that times the aspect 800 / 600.
 		const float Aspect = 800f / 600f;
 
-		float HalfHeight(float depth)
-		{
-			if (orthographic) return orthographicSize;
-			return Mathf.Max(depth, 0) * (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-		}
-
-		/// <summary>
-		/// Orthographic: a ray along -y from the camera's position shifted by the screen point's
-		/// offset from the centre. Perspective: a ray from the camera through the screen point.
-		/// </summary>
+		/// <summary>A ray along -y from the camera's position shifted by the screen point's offset from the centre.</summary>
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			float u = (position.x - Screen.width * 0.5f) / (Screen.height * 0.5f);
 			float v = (position.y - Screen.height * 0.5f) / (Screen.height * 0.5f);
 			Vector3 eye = transform.position;
-			if (orthographic)
-				return new Ray(new Vector3(eye.x + u * orthographicSize, eye.y, eye.z + v * orthographicSize), Vector3.down);
-			float t = HalfHeight(1);
-			return new Ray(eye, new Vector3(u * t, -1, v * t));
+			return new Ray(new Vector3(eye.x + u * orthographicSize, eye.y, eye.z + v * orthographicSize), Vector3.down);
 		}
 
 		/// <summary>Screen pixels of a world point (y up); z is its depth below the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 eye = transform.position;
-			float depth = eye.y - position.y, half = HalfHeight(depth);
-			if (half <= 0) return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, depth);
-			return new Vector3(Screen.width * 0.5f + (position.x - eye.x) / half * Screen.height * 0.5f,
-				Screen.height * 0.5f + (position.z - eye.z) / half * Screen.height * 0.5f, depth);
+			return new Vector3(Screen.width * 0.5f + (position.x - eye.x) / orthographicSize * Screen.height * 0.5f,
+				Screen.height * 0.5f + (position.z - eye.z) / orthographicSize * Screen.height * 0.5f, eye.y - position.y);
 		}
 
 		/// <summary>True when the point lies inside the main camera's view rectangle.</summary>
@@ -60,10 +44,7 @@ namespace UnityEngine
 			Camera cam = main;
 			if (cam == null) return false;
 			Vector3 eye = cam.transform.position;
-			float depth = eye.y - position.y;
-			if (!cam.orthographic && depth <= 0) return false;
-			float half = cam.HalfHeight(depth);
-			return Mathf.Abs(position.x - eye.x) <= half * Aspect && Mathf.Abs(position.z - eye.z) <= half;
+			return Mathf.Abs(position.x - eye.x) <= cam.orthographicSize * Aspect && Mathf.Abs(position.z - eye.z) <= cam.orthographicSize;
 		}
 	}
 
