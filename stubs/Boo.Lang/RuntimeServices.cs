@@ -32,55 +32,27 @@ namespace Boo.Lang.Runtime
 			return o != null;
 		}
 
-		/// <summary>Sets a public instance (or static) property or field by name, coercing the value
-		/// to the member's type. Returns the value.</summary>
+		/// <summary>Sets a public property or field by name, coercing the value to its type.</summary>
 		public static object SetProperty(object target, string name, object value)
 		{
-			if (target == null)
+			PropertyInfo property = target.GetType().GetProperty(name);
+			if (property != null)
 			{
-				throw new NullReferenceException("SetProperty '" + name + "' on null");
+				property.SetValue(target, Coerce(value, property.PropertyType));
 			}
-			Type type = target.GetType();
-			for (Type t = type; t != null; t = t.BaseType)
+			else
 			{
-				const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-				PropertyInfo property = t.GetProperty(name, flags);
-				if (property != null && property.CanWrite)
-				{
-					property.SetValue(target, Coerce(value, property.PropertyType));
-					return value;
-				}
-				FieldInfo field = t.GetField(name, flags);
-				if (field != null && !field.IsInitOnly && !field.IsLiteral)
-				{
-					field.SetValue(target, Coerce(value, field.FieldType));
-					return value;
-				}
+				FieldInfo field = target.GetType().GetField(name);
+				field.SetValue(target, Coerce(value, field.FieldType));
 			}
-			throw new MissingMemberException(type.FullName, name);
+			return value;
 		}
 
-		/// <summary>Returns value unchanged when it already is of type (or is null for a reference
-		/// type), otherwise Convert.ChangeType.</summary>
+		/// <summary>Returns value unchanged when it is null or already of type, otherwise
+		/// Convert.ChangeType.</summary>
 		public static object Coerce(object value, Type type)
 		{
-			if (type == null || type == typeof(object))
-			{
-				return value;
-			}
-			if (value == null)
-			{
-				return type.IsValueType ? Activator.CreateInstance(type) : null;
-			}
-			if (type.IsInstanceOfType(value))
-			{
-				return value;
-			}
-			if (type.IsEnum)
-			{
-				return Enum.ToObject(type, value);
-			}
-			return Convert.ChangeType(value, type);
+			return value == null || type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, type);
 		}
 
 		/// <summary>Boo equality: both null is true, one null is false, otherwise Equals.</summary>

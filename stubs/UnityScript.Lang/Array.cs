@@ -13,12 +13,9 @@ namespace UnityScript.Lang
 
 		public Array(IEnumerable source)
 		{
-			if (source != null)
+			foreach (object item in source)
 			{
-				foreach (object item in source)
-				{
-					items.Add(item);
-				}
+				items.Add(item);
 			}
 		}
 
@@ -59,12 +56,7 @@ namespace UnityScript.Lang
 		/// <summary>The items joined with ",", e.g. "100,250,500".</summary>
 		public override string ToString()
 		{
-			string[] parts = new string[items.Count];
-			for (int i = 0; i < parts.Length; i++)
-			{
-				parts[i] = items[i] == null ? string.Empty : items[i].ToString();
-			}
-			return string.Join(",", parts);
+			return string.Join(",", items);
 		}
 	}
 
@@ -81,19 +73,7 @@ namespace UnityScript.Lang
 		/// <summary>The enumerator of an IEnumerable; null gives an empty one.</summary>
 		public static IEnumerator GetEnumerator(object obj)
 		{
-			if (obj == null)
-			{
-				return System.Array.Empty<object>().GetEnumerator();
-			}
-			if (obj is IEnumerable enumerable)
-			{
-				return enumerable.GetEnumerator();
-			}
-			if (obj is IEnumerator enumerator)
-			{
-				return enumerator;
-			}
-			throw new ArgumentException("Cannot enumerate " + obj.GetType().FullName);
+			return obj == null ? System.Array.Empty<object>().GetEnumerator() : ((IEnumerable)obj).GetEnumerator();
 		}
 
 		/// <summary>Would write the loop variable back into a value-type collection; the callers
@@ -102,29 +82,11 @@ namespace UnityScript.Lang
 		{
 		}
 
-		/// <summary>Reads a public instance (or static) property or field by name.</summary>
+		/// <summary>Reads a public property or field by name.</summary>
 		public static object GetProperty(object target, string name)
 		{
-			if (target == null)
-			{
-				throw new NullReferenceException("GetProperty '" + name + "' on null");
-			}
-			Type type = target.GetType();
-			for (Type t = type; t != null; t = t.BaseType)
-			{
-				const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-				PropertyInfo property = t.GetProperty(name, flags);
-				if (property != null && property.CanRead && property.GetIndexParameters().Length == 0)
-				{
-					return property.GetValue(target);
-				}
-				FieldInfo field = t.GetField(name, flags);
-				if (field != null)
-				{
-					return field.GetValue(target);
-				}
-			}
-			throw new MissingMemberException(type.FullName, name);
+			PropertyInfo property = target.GetType().GetProperty(name);
+			return property != null ? property.GetValue(target) : target.GetType().GetField(name).GetValue(target);
 		}
 	}
 }
