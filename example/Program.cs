@@ -171,8 +171,6 @@ static class Program
 			return "[" + string.Join(", ", parts) + "]";
 		}
 		System.Type t = value.GetType();
-		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
-			return Format(t.GetProperty("Key").GetValue(value)) + ": " + Format(t.GetProperty("Value").GetValue(value));
 		if (t.GetMethod("ToString", System.Type.EmptyTypes).DeclaringType == typeof(object))
 		{
 			// A plain data class (an animation state, a wave's counts): its public fields.
