@@ -21,7 +21,6 @@ namespace UnityEngine
 		static object pendingLevel;
 		internal static bool loading;
 		public static bool quitRequested;
-		public static int loadedLevel { get; private set; }
 		public static string loadedLevelName { get; private set; }
 
 		public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
@@ -55,7 +54,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index)
 		{
 			ClearScene();
-			loadedLevel = index;
 			loadedLevelName = scenes[index].name;
 			loading = true;
 			try { scenes[index].build(); }
