@@ -328,7 +328,7 @@ public static class Scenes
 
 		for (int i = 0; i < 48; i++)   // each turret or laser bot claims one for good
 		{
-			float a = i * 0.9f, r = 6 + i % 4 * 2;
+			float a = i * 0.4f, r = 6 + i % 4;   // all over open floor, clear of the blocks and barrels
 			Obj("Sky Spawn " + (i + 1), null, r * Mathf.Cos(a), 2.5f, r * Mathf.Sin(a)).tag = "SkySpawn";
 		}
 		Obj("Miner Spawn 1", null, 7, 0, 0).tag = "Respawn";
@@ -518,6 +518,7 @@ public static class Scenes
 	static Transform BombPrefab(string name, float hp, bool elite, Transform bits)
 	{
 		Parts p = Enemy(name, 0.5f);
+		p.go.collider.isTrigger = true;   // the ExtraCollider alone meets the player: a ram hurts once
 		AIBomb ai = Ai<AIBomb>(p, hp, 2500, elite, null);
 		ai.chargeSpeed = elite ? 8000 : 6000;
 		ai.smokeParticle = Emitter("SmokeParticle", p.go);

@@ -350,9 +350,12 @@ public class CombatTests
 	public void BombChargesStillPlayerAndRamsForTwenty()
 	{
 		Player p = Quiet();
-		Transform bomb = Place<Transform>(EnemyType.Bomb, new Vector3(0, 0.1f, -5));
+		Rigidbody bomb = Place<Rigidbody>(EnemyType.Bomb, new Vector3(0, 0.1f, -5));
 		Host.Wait(0.4f);
 		Assert.InRange(bomb.position.z, -5f, -4.8f);   // winding up, it hardly moves
+		// Issue 14: a ram fast enough that the bomb's two colliders would touch in one step hurts once.
+		bomb.transform.position = new Vector3(0, 0.1f, -1.15f);
+		bomb.velocity = Vector3.forward * 20;
 		Host.Wait(1f);
 		Assert.Equal(80, p.hp);
 		Assert.Equal(0, Pay.money);
@@ -453,6 +456,15 @@ public class CombatTests
 		for (int i = 0; i < 600 && turret; i++) { Aim(turret.transform.position); Host.Frame(); }
 		Assert.True(turret == null);
 		Assert.Equal(30, Pay.money);
+	}
+
+	// Issue 14: whatever drops on a sky spawn lands on open floor, clear of blocks and barrels.
+	[Fact]
+	public void EverySkySpawnIsOverOpenFloor()
+	{
+		Quiet();
+		foreach (GameObject sky in GameObject.FindGameObjectsWithTag("SkySpawn"))
+			Assert.Empty(Physics.OverlapSphere(new Vector3(sky.transform.position.x, 0.5f, sky.transform.position.z), 1));
 	}
 
 	[Fact]
