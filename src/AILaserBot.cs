@@ -79,12 +79,12 @@ public class AILaserBot : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		// While above 0.2 the horizontal and vertical velocity are cleared each frame; the
-		// horizontal clear keeps the drop straight.
+		// While above 0.2 the horizontal velocity is cleared each frame, which keeps the drop
+		// straight.
 		if(root.transform.position.y > 0.2f){
 			Vector3 rootVelocity = root.velocity;
 			rootVelocity.x = 0;
-			rootVelocity.y = 0;
+			rootVelocity.z = 0;
 			root.velocity = rootVelocity;
 		}
 		else {

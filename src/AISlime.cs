@@ -193,14 +193,13 @@ public class AISlime : MonoBehaviour
 
     public virtual IEnumerator Die()
     {
-        // Money and points are sent before the dead check, so each Die coroutine that runs awards
-        // again.
-        if (this.elite == true)
+        // Money and points are sent only by the first Die, whether damage or a neighbour starts it.
+        if (!this.dead && this.elite == true)
         {
             this.PAndM.SendMessage("IncreaseMoney", 25);
             this.PAndM.SendMessage("IncreasePoints", 25);
         }
-        else
+        else if (!this.dead)
         {
             this.PAndM.SendMessage("IncreaseMoney", 15);
             this.PAndM.SendMessage("IncreasePoints", 15);
@@ -211,7 +210,7 @@ public class AISlime : MonoBehaviour
             this.dead = true;
             // Non-elite segments pass death two links down the chain with SendMessage, so a chain
             // dies segment by segment.
-            if ((bool)this.hingeJoint.connectedBody.hingeJoint.connectedBody
+            if ((bool)this.hingeJoint && (bool)this.hingeJoint.connectedBody.hingeJoint.connectedBody
                 && this.elite == false)
             {
                 this.hingeJoint.connectedBody.hingeJoint.connectedBody.SendMessage("Die", SendMessageOptions.DontRequireReceiver);
@@ -221,7 +220,7 @@ public class AISlime : MonoBehaviour
                 UnityEngine.Object.Destroy(this.fire.gameObject);
             }
             // Removes the directly connected body, which is always another segment.
-            UnityEngine.Object.Destroy(this.hingeJoint.connectedBody.gameObject);
+            if ((bool)this.hingeJoint) UnityEngine.Object.Destroy(this.hingeJoint.connectedBody.gameObject);
             if ((bool)this.bulletReceiver)
             {
                 UnityEngine.Object.Destroy(this.bulletReceiver.gameObject);
@@ -295,10 +294,10 @@ public class AISlime : MonoBehaviour
             }
             this.timesLinecastCalled = checked(this.timesLinecastCalled + 1);
             UnityEngine.Debug.Log("Linecast Called " + this.timesLinecastCalled + " times");
-            // The root check throws if curBlockedObject has never been assigned. If nothing
-            // qualifies, the current waypoint is returned.
+            // Until a blocker has been recorded nothing qualifies. If nothing qualifies, the current
+            // waypoint is returned.
             if (dirDot > bestDot && nextWaypoint != currentWaypoint
-                && nextWaypoint.transform.root == this.curBlockedObject.root)
+                && (bool)this.curBlockedObject && nextWaypoint.transform.root == this.curBlockedObject.root)
             {
                 bestDot = dirDot;
                 returningWaypoint = nextWaypoint;

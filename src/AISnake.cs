@@ -84,9 +84,9 @@ public class AISnake : MonoBehaviour
     public virtual void ApplyDamage(float damage)
     {
         this.hp -= damage;
-        // Awards and Die run on every hit while hp is at or below zero. Destroy happens at the end
-        // of the frame, so several hits in one frame pay out more than once.
-        if (!(this.hp > 0))
+        // Awards and Die run on the first hit that takes hp to zero or below; Destroy happens at
+        // the end of the frame, so the dead flag keeps later hits in that frame from paying.
+        if (!(this.hp > 0) && !this.dead)
         {
             if (this.elite == true)
             {
@@ -111,6 +111,7 @@ public class AISnake : MonoBehaviour
         v.z = this.transform.position.z;
         UnityEngine.Object.Instantiate(this.explosion, v, this.explosion.rotation);
         UnityEngine.Object.Destroy(this.gameObject);
+        this.dead = true;
     }
 
     public virtual void OnCollisionStay(Collision collision)

@@ -96,8 +96,8 @@ public class AISpider : MonoBehaviour
 	public virtual void Update()
 	{
 		// Movement runs first, so it uses the moveToPosition and speed left over from the previous
-		// frame.
-		MoveTowards();
+		// frame. A dead spider keeps the splat's yaw.
+		if (!dead) MoveTowards();
 		slowTime -= Time.deltaTime;
 		if (slowTime <= 0f)
 		{
@@ -183,8 +183,8 @@ public class AISpider : MonoBehaviour
 	public virtual void ApplyDamage(float damage)
 	{
 		hp -= damage;
-		// A kill pays 10 money and 10 points for an elite spider, and 5 of each otherwise.
-		if (!(hp > 0f))
+		// A kill pays 10 money and 10 points for an elite spider, and 5 of each otherwise, once.
+		if (!(hp > 0f) && !dead)
 		{
 			if (elite)
 			{
@@ -247,7 +247,7 @@ public class AISpider : MonoBehaviour
 	/// <summary>
 	/// Picks the connected waypoint most in line with the spider's facing (largest dot product),
 	/// among those under the same root as the last object blocking the view of the target. Returns
-	/// the current waypoint if none qualifies.
+	/// the current waypoint if none qualifies, as when no blocker has been recorded yet.
 	/// </summary>
 	public virtual AutoWayPoint PickNextWaypoint(AutoWayPoint currentWaypoint)
 	{
@@ -265,7 +265,7 @@ public class AISpider : MonoBehaviour
 				curBlockedObject = hitInfo.transform;
 			}
 			timesLinecastCalled++;
-			if (!(num2 > num) || !(item != currentWaypoint) || !(item.transform.root == curBlockedObject.root))
+			if (!(num2 > num) || !(item != currentWaypoint) || !curBlockedObject || !(item.transform.root == curBlockedObject.root))
 			{
 				continue;
 			}

@@ -51,6 +51,7 @@ public class Combo : MonoBehaviour
             PAndM.IncreasePoints(points);
             coolExit.SendMessage("BeginSequence", lastCombo);
             messageSent = true;
+            comboLife = 0;
         }
     }
 

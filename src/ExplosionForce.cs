@@ -29,8 +29,8 @@ public class ExplosionForce : MonoBehaviour {
 				hit.rigidbody.AddExplosionForce(explosionPower,explosionPos,explosionRadius,3.0f);
 			}
 			// A collider on a child of a rigidbody object is pushed through its root, so one root
-			// can be pushed more than once per explosion.
-			if (hit.transform.root.rigidbody) {
+			// can be pushed once per collider; a root's own collider pushes it once.
+			if (hit.transform.root.rigidbody && hit.transform.root.rigidbody != hit.rigidbody) {
 				hit.transform.root.rigidbody.AddExplosionForce(explosionPower,explosionPos,explosionRadius,3.0f);
 			}
 			index++;

@@ -73,10 +73,11 @@ public class Flamethrower : MonoBehaviour {
 		
 		if (currentLevel > 0)
 		{
-			// Particle energy is set to the current level's flame life, stored one entry below
-			// currentLevel.
+			// Particle energy and spread are set to the current level's flame life and
+			// inaccuracy, stored one entry below currentLevel.
 			flames.maxEnergy = levelAttributes[currentLevel - 1].flameLife;
 			flames.minEnergy = levelAttributes[currentLevel - 1].flameLife;
+			inaccuracy = levelAttributes[currentLevel - 1].inaccuracy;
 		}
 		
 		// Flames start only if the weapon is owned and the game is unpaused, but releasing Shoot
@@ -96,8 +97,10 @@ public class Flamethrower : MonoBehaviour {
 		
 		if (emitting)
 		{
-			Quaternion originalRotation = flames.transform.rotation;
-			flames.transform.rotation = Quaternion.Euler(Random.insideUnitSphere * inaccuracy) * flames.transform.rotation;
+			// The spread is taken afresh each frame from the weapon's facing and kept while the
+			// flames emit.
+			Quaternion originalRotation = transform.rotation;
+			flames.transform.rotation = Quaternion.Euler(Random.insideUnitSphere * inaccuracy) * originalRotation;
 			
 			var tempQuaternionX = flames.transform.rotation;
 			tempQuaternionX.x = 0;
@@ -106,9 +109,6 @@ public class Flamethrower : MonoBehaviour {
 			var tempQuaternionZ = flames.transform.rotation;
 			tempQuaternionZ.z = 0;
 			flames.transform.rotation = tempQuaternionZ;
-			
-			
-			flames.transform.rotation = originalRotation;
 		}
 				
 	}

@@ -51,8 +51,8 @@ public class Mine : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Turns the mine into a flat splat and leaves it for 10 seconds. It has no guard, so several
-	/// hits can run it more than once.
+	/// Turns the mine into a flat splat and leaves it for 10 seconds. It has no guard of its own;
+	/// ApplyDamage starts it only on the hit that takes hp to zero.
 	/// </summary>
 	public virtual IEnumerator Die()
 	{
@@ -88,7 +88,7 @@ public class Mine : MonoBehaviour
 	public virtual void ApplyDamage(float damage)
 	{
 		hp -= damage;
-		if (hp <= 0) {
+		if (hp <= 0 && hp + damage > 0) {
 			StartCoroutine(Die());
 		}
 	}

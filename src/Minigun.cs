@@ -33,8 +33,7 @@ public class Minigun : MonoBehaviour
 	{
 		inaccuracy = 10f;
 		m_LastFrameShot = -1;
-		// Start copies chargeTime into currentCharge, but release resets it to the literal 1, so
-		// chargeTime other than 1 spins up differently after the first burst.
+		// Start copies chargeTime into currentCharge, and release resets it to chargeTime.
 		chargeTime = 1f;
 		currentCharge = 1f;
 		canStartChargeUp = true;
@@ -63,8 +62,8 @@ public class Minigun : MonoBehaviour
 		if (currentLevel > 0){gameObject.layer = 21;}
 		if (currentLevel > 1){gameObject.tag = "Untagged";}
 
-		// Exact float equality holds only right after the release reset to 1.
-		if (currentCharge == 1){canStartChargeUp = true;}
+		// Exact float equality holds only right after the release reset to chargeTime.
+		if (currentCharge == chargeTime){canStartChargeUp = true;}
 		else{canStartChargeUp = false;}
 		if (m_LastFrameShot >= Time.frameCount){muzzleFlash.enabled = true;}
 		else{muzzleFlash.enabled = false;}
@@ -80,7 +79,7 @@ public class Minigun : MonoBehaviour
 
 		if (Input.GetButtonUp("Shoot") && Time.timeScale == 1)
 		{
-			currentCharge = 1;
+			currentCharge = chargeTime;
 			audio.clip = whirrs[1];
 			audio.Play();
 		}

@@ -92,7 +92,7 @@ public class Player : MonoBehaviour {
 				newWeaponAwarded.StartCoroutine(newWeaponAwarded.ShowIt(weapons[currentAwardedWeapon].name + " Awarded!"));
 				hasAwardedWeapon = true;
 			}
-			if (Mathf.RoundToInt(globalMoney.lerpedPoints) < (int)arrayOfNextWeapons[0])
+			if (arrayOfNextWeapons.length > 0 && Mathf.RoundToInt(globalMoney.lerpedPoints) < (int)arrayOfNextWeapons[0])
 				hasAwardedWeapon = false;
 		}
 		
@@ -236,7 +236,7 @@ public class Player : MonoBehaviour {
 					tmpSelection = 0;
 
 			if (Input.GetButtonDown("Next Weapon"))
-				tmpSelection += 1;
+				tmpSelection = (tmpSelection + 1) % weapons.Length;
 		
 			gunMat.mainTexture = gunTextures[selection];
 

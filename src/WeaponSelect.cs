@@ -40,8 +40,8 @@ public class WeaponSelect : MonoBehaviour
 	public virtual void Update()
 	{
 		// Refreshing every frame keeps the money warning and price current while the selection
-		// stays open.
-		if (currentlySelected) UpdateDetails();
+		// stays open; only the slot whose weapon the selection box shows refreshes.
+		if (currentlySelected && ((SelectionBox)selectionBox.GetComponent(typeof(SelectionBox))).currentSelection == myWeapon) UpdateDetails();
 	}
 
 	public virtual void OnMouseDown()
@@ -111,6 +111,7 @@ public class WeaponSelect : MonoBehaviour
 		position.y = Screen.height*0.5f + selectionPositionRect.y;
 		if (specials && GUI.Button(new Rect(position.x, position.y, selectionPositionRect.width, selectionPositionRect.height), string.Empty, style))
 		{
+			currentlySelected = true;
 			UpdateDetails();
 			weaponTitle.text = gameObject.name;
 			selectionBox.SendMessage("UpdateSelection", myWeapon);

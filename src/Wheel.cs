@@ -6,9 +6,8 @@ public class Wheel : MonoBehaviour
 {
 	public virtual void Update()
 	{
-		Vector3 euler = transform.eulerAngles;
-		// Adds 10 degrees per frame, so the spin speed depends on frame rate.
-		euler.x = transform.eulerAngles.x + 10.0f;
-		transform.eulerAngles = euler;
+		// Adds 10 degrees about x per frame, so the spin speed depends on frame rate. Rotate keeps
+		// turning past 90, where pitch read back from eulerAngles would flip.
+		transform.Rotate(10.0f, 0, 0);
 	}
 }

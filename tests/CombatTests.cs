@@ -267,6 +267,13 @@ public class CombatTests
 		Input.Release("Shoot");
 		Host.Frame();
 		Assert.False(flamethrower.flames.emit);
+		// Issue 18: the flames spread about the weapon's facing by the level's inaccuracy, 3 at level 3.
+		flamethrower.SendMessage("Upgrade");
+		flamethrower.SendMessage("Upgrade");
+		Input.Hold("Shoot");
+		float widest = 0;
+		for (int i = 0; i < 60; i++) { Host.Frame(); widest = Mathf.Max(widest, Vector3.Angle(flamethrower.flames.transform.rotation * Vector3.forward, flamethrower.transform.rotation * Vector3.forward)); }
+		Assert.InRange(widest, 1, 3.1f);
 	}
 
 	[Fact]
@@ -331,6 +338,11 @@ public class CombatTests
 		Assert.Equal("Block NE", spider.curWayPoint.transform.root.name);
 		Host.Wait(4f);
 		Assert.True(spider.attacking);
+		// Issue 18: one that starts beside a waypoint (Block NW's at -7, 9) in sight of the player chases at once.
+		AISpider near = Place<AISpider>(EnemyType.Spider, new Vector3(-6.5f, 0.1f, 9));
+		Host.Frame();
+		Host.Frame();
+		Assert.True(near.attacking);
 	}
 
 	[Fact]
@@ -488,6 +500,28 @@ public class CombatTests
 		Assert.Null(Play.Obj("Slime 2"));
 		Assert.Equal(30, Pay.money);
 		Assert.Equal(30, Pay.points);
+		// Issue 18: a wounded head and the end die to one blast; the head passes death on to the end,
+		// which has paid already.
+		at = Charge(Quiet(true));
+		for (int i = 1; i <= 3; i++) Play.Obj("Slime " + i).transform.position = at + new Vector3(0, 0.1f, 1.2f * i);
+		Play.Obj("Slime Tail").transform.position = at + new Vector3(0, 0.1f, 4.8f);
+		Play.Get<AISlime>("Slime 1").hp = 0.1f;
+		Detonate();
+		Assert.Equal(30, Pay.money);
+		// A segment with no hinge of its own dies into a splat; a copy of it that starts beside a
+		// waypoint (Block NW's at -7, 9) in sight of the player chases at once.
+		at = Charge(Quiet(true));
+		AISlime lone = Play.Get<AISlime>("Slime 1");
+		Object.Destroy(lone.hingeJoint);
+		Host.Frame();
+		AISlime fresh = Make<AISlime>(lone.gameObject, new Vector3(-6.5f, 0.1f, 9));
+		fresh.attacking = false;   // as a new one starts
+		Host.Frame();
+		Host.Frame();
+		Assert.True(fresh.attacking);
+		lone.transform.position = at + new Vector3(0, 0.1f, 1.2f);
+		Detonate();
+		Assert.Equal(lone.splat, lone.mesh.sharedMaterial);
 	}
 
 	[Fact]
@@ -496,9 +530,12 @@ public class CombatTests
 		Player p = Quiet();
 		AILaserBot bot = Send<AILaserBot>(Waves.laserBot);
 		LaserBotLaser laser = bot.lasers[0].GetComponent<LaserBotLaser>();
-		Host.Wait(3.5f);
+		Host.Wait(1.5f);
 		Vector3 sky = Enumerable.Range(1, 48).Select(i => Play.Obj("Sky Spawn " + i)).Single(g => !g.active).transform.position;
-		Assert.Equal(sky.x, bot.transform.position.x);
+		Assert.Equal(sky.x, bot.transform.position.x);   // issue 18: dropped straight to the floor
+		Assert.Equal(sky.z, bot.transform.position.z);
+		Assert.InRange(bot.transform.position.y, -0.05f, 0.05f);
+		Host.Wait(2f);
 		Assert.False(laser.flareGO.active);
 		Assert.NotEmpty(Named("Turret Bullet(Clone)"));
 		Host.Wait(6f);
@@ -547,7 +584,9 @@ public class CombatTests
 		Transform wheel = Send<AITurret>(Waves.turret).transform.Find("Wheel");
 		Host.Frame();
 		Assert.Equal(10f, wheel.eulerAngles.x, 1);   // 10 degrees a frame
+		int first = Time.frameCount;
 		Host.Wait(1f);
+		Assert.True(Vector3.Angle(wheel.localRotation * Vector3.up, Quaternion.Euler(10 * (Time.frameCount - first + 1), 0, 0) * Vector3.up) < 0.5f);   // on past 90
 		Assert.NotEqual(bits.sharedMesh.vertices, bits.mesh.vertices);
 		Assert.InRange(tear.material.color.a, 0.45f, 0.65f);   // 0.55 a second
 		Host.Wait(1f);
@@ -568,5 +607,9 @@ public class CombatTests
 		Assert.Equal(colors[0], texture.GetPixel(512, 1024));
 		Assert.Equal(colors[65535], texture.GetPixel(767, 1279));
 		Assert.Equal(new Color(), texture.GetPixel(768, 1024));
+		batch.GetComponent<BakeSplat>().Batch(colors, new Vector2(0, 0));   // issue 18: a second bake keeps the first
+		Assert.Same(texture, batch.renderer.material.mainTexture);
+		Assert.Equal(colors[65535], texture.GetPixel(767, 1279));
+		Assert.Equal(colors[65535], texture.GetPixel(255, 255));
 	}
 }

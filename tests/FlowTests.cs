@@ -130,6 +130,15 @@ public class FlowTests
 		Host.Frame();
 		Assert.Equal("SMG", Text("Weapon Name"));
 		Assert.Equal(new[] { false, true, false }, player.weapons.Take(3).Select(w => w.active));
+		// Issue 18: Next Weapon from the last slot goes round to the first.
+		Points(4200);
+		Host.Wait(2);
+		Play.Press("0");
+		Host.Frame();
+		Assert.Equal("Chemicals", Text("Weapon Name"));
+		Play.Press("Next Weapon");
+		Host.Wait(0.1f);
+		Assert.Equal("Pistol", Text("Weapon Name"));
 	}
 
 	[Fact]
@@ -217,6 +226,13 @@ public class FlowTests
 		Assert.InRange(end.material.color.a, 0.1f, 0.9f);
 		Host.Wait(2);
 		Assert.True(end.material.color.a <= 0);
+		// Issue 18: Kill pays a live combo's bonus at once and ends it, so it is not paid again.
+		Points(10);
+		combo.SendMessage("Increase");
+		Host.Frame();
+		combo.SendMessage("Kill");
+		Host.Wait(7);
+		Assert.Equal(110, Play.Get<PointsAndMoney>("MoneyCount").points);
 	}
 
 	[Fact]
@@ -251,6 +267,9 @@ public class FlowTests
 		Play.Click(282, 432);
 		Assert.Equal("Oil", Text("Weapon Title"));
 		Assert.Equal("$1500", Text("Upgrade Description"));
+		Play.Click("Tab");   // issue 18: the shotgun's slot, shown again, leaves the special's price alone
+		Assert.Equal("$1500", Text("Upgrade Description"));
+		Play.Click("Tab");
 		Play.Click("Shop Quit");
 		Assert.True(Host.quitRequested);
 		Host.quitRequested = false;
