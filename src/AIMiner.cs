@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 /// <summary>
 /// Burrowing enemy: waits underground at a random spawn, surfaces, lays mines while wandering for
 /// lifeTime seconds, then digs back down and destroys itself.

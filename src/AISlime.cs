@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 /// <summary>
 /// Slime segment joined to the next by a HingeJoint. It follows AutoWayPoints until it has a clear
 /// line of sight to the player, then chases.
@@ -122,18 +120,18 @@ public class AISlime : MonoBehaviour
             {
                 // The collider is solid while the target is visible and a trigger otherwise, so an
                 // unseen slime passes through obstacles along its route.
-                if (Boo.Lang.Runtime.RuntimeServices.ToBool(this.collider))
+                if (this.collider)
                 {
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.collider, "isTrigger", false);
+                    this.collider.isTrigger = false;
                 }
                 this.attacking = true;
                 this.hasPickedWayPoint = false;
             }
             else
             {
-                if (Boo.Lang.Runtime.RuntimeServices.ToBool(this.collider))
+                if (this.collider)
                 {
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.collider, "isTrigger", true);
+                    this.collider.isTrigger = true;
                 }
                 this.attacking = false;
                 if (!this.hasPickedWayPoint)
@@ -273,15 +271,10 @@ public class AISlime : MonoBehaviour
         // Any dot product is at least -1, so the first eligible connected waypoint always beats
         // -10.
         bestDot = -10f;
-        System.Collections.IEnumerator enumerator;
-        enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(currentWaypoint.connected);
-        while (enumerator.MoveNext())
+        foreach (AutoWayPoint nextWaypoint in currentWaypoint.connected)
         {
-            AutoWayPoint nextWaypoint;
-            nextWaypoint = (AutoWayPoint)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(AutoWayPoint));
             Vector3 dir;
             dir = Vector3.Normalize(nextWaypoint.transform.position - this.transform.position);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)nextWaypoint);
             float dirDot;
             dirDot = Vector3.Dot(dir, forward);
             RaycastHit playerHit;
@@ -301,7 +294,6 @@ public class AISlime : MonoBehaviour
             {
                 bestDot = dirDot;
                 returningWaypoint = nextWaypoint;
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)nextWaypoint);
             }
         }
         return returningWaypoint;

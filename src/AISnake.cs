@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Wandering enemy that stays at y = 0, steers in a ping-pong sweep and explodes when its hp

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Spider enemy. It walks the waypoint graph until it can see the target, then chases it, bites on
@@ -136,18 +134,18 @@ public class AISpider : MonoBehaviour
 		{
 			// The collider is solid while chasing. Unity does not raise collision callbacks for
 			// triggers, so OnCollisionStay bites only happen in this state.
-			if (RuntimeServices.ToBool(base.collider))
+			if (collider)
 			{
-				RuntimeServices.SetProperty(base.collider, "isTrigger", false);
+				collider.isTrigger = false;
 			}
 			attacking = true;
 			hasPickedWayPoint = false;
 		}
 		else
 		{
-			if (RuntimeServices.ToBool(base.collider))
+			if (collider)
 			{
-				RuntimeServices.SetProperty(base.collider, "isTrigger", true);
+				collider.isTrigger = true;
 			}
 			attacking = false;
 			// When sight is lost, the spider snaps to the closest waypoint once, not every frame.

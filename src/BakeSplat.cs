@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -15,7 +14,7 @@ public class BakeSplat : MonoBehaviour
 		texture2D.SetPixels((int)position.x, (int)position.y, 256, 256, colors);
 		texture2D.Apply();
 		renderer.material.mainTexture = texture2D;
-		Debug.Log(RuntimeServices.op_Addition("Baked", position));
+		Debug.Log("Baked" + position);
 	}
 
 	public virtual void Main()

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class CrumpleMesh : MonoBehaviour
@@ -25,8 +23,8 @@ public class CrumpleMesh : MonoBehaviour
 	{
 		// Reading mesh gives this object its own copy, so other users of the shared mesh are not
 		// deformed.
-		Mesh mesh = (Mesh)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(GetComponent(typeof(MeshFilter)), "mesh"), typeof(Mesh));
-		if (RuntimeServices.op_Equality(baseVertices, null))
+		Mesh mesh = ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh;
+		if (baseVertices == null)
 		{
 			// Base vertices are captured once. Each frame offsets from them, so the noise never
 			// builds up.

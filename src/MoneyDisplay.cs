@@ -10,9 +10,8 @@ public class MoneyDisplay : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        UnityEngine.Component component          = this;
         // Concatenating with an empty string turns the money value into text for the label.
-        component.guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, PAndM.money);
+        guiText.text = string.Empty + PAndM.money;
     }
     public virtual void Main()
     {

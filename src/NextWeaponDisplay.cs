@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -16,7 +15,7 @@ public class NextWeaponDisplay : MonoBehaviour
 			// lerpedPoints is used rather than points, so the countdown follows the displayed
 			// points; a negative result is shown as it is.
 			nextWeapon = checked((int) (player.weaponAwards[player.currentAwardedWeapon] - PAndM.lerpedPoints));
-			guiText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Next Weapon in ", nextWeapon), " points");
+			guiText.text = "Next Weapon in " + nextWeapon + " points";
 		}
 		else guiText.text = "All weapons unlocked!";
 	}

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -9,6 +8,6 @@ public class PointsDisplay : MonoBehaviour
 
 	public virtual void Update()
 	{
-		guiText.text = RuntimeServices.op_Addition(string.Empty, PAndM.points);
+		guiText.text = string.Empty + PAndM.points;
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -25,7 +24,7 @@ public class SubmitScore : MonoBehaviour
     {
         // Yields 0 when no score was saved.
         playerScore = PlayerPrefs.GetInt("PlayerScore");
-        scoreText.text = RuntimeServices.op_Addition("Final Score: ", playerScore);
+        scoreText.text = "Final Score: " + playerScore;
     }
 
     public virtual void OnMouseDown()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class WaveVars
@@ -77,7 +75,7 @@ public class WaveManager : MonoBehaviour
 	{
 		// Once the last defined wave is reached, play wraps back; NewWave then increments to wave
 		// 3, so index 2 is used.
-		if (currentWave >= Extensions.get_length(WaveData)) currentWave = 2;
+		if (currentWave >= WaveData.Length) currentWave = 2;
 		emptySpawns = 0;
 		foreach (Spawn spawn in allSpawns)
 		{
@@ -90,7 +88,7 @@ public class WaveManager : MonoBehaviour
 		if (transform.childCount < 1 && !sentNewWave)
 		{
 			timeout = timeout - Time.deltaTime*Time.timeScale;
-			if ((timeout <= 1.7f) && emptySpawns == Extensions.get_length(allSpawns)) waveEndText.enabled = true;
+			if ((timeout <= 1.7f) && emptySpawns == allSpawns.Length) waveEndText.enabled = true;
 			else waveEndText.enabled = false;
 		}
 		else
@@ -103,7 +101,7 @@ public class WaveManager : MonoBehaviour
 		if (!(timeout > 0)) sentNewWave = false;
 		foreach (Spawn spawn in allSpawns)
 		{
-			if (!(timeout >= 0) && !sentNewWave && emptySpawns == Extensions.get_length(allSpawns))
+			if (!(timeout >= 0) && !sentNewWave && emptySpawns == allSpawns.Length)
 			{
 				StartCoroutine_Auto(NewWave());
 				sentNewWave = true;
@@ -125,7 +123,7 @@ public class WaveManager : MonoBehaviour
 		}
 		timeout = 6f;
 		currentWave = checked(currentWave + 1);
-		Debug.Log(RuntimeServices.op_Addition("Starting New Wave ", currentWave));
+		Debug.Log("Starting New Wave " + currentWave);
 		foreach (Spawn spawn in allSpawns)
 		{
 			if (spawn.enemyType == EnemyType.Spider)
@@ -134,32 +132,32 @@ public class WaveManager : MonoBehaviour
 				// division drops the remainder: 10 spiders across 3 spawns gives 3 each, so 9
 				// spawn. A type with no spawns would divide by zero.
 				spawn.SendAmmo(WaveData[currentWave - 1].spiders / spiderSpawnsAmount);
-				Debug.Log(RuntimeServices.op_Addition("Sending ammo to: ", spawn.gameObject.name));
+				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 			if (spawn.enemyType == EnemyType.Snake)
 			{
 				spawn.SendAmmo(WaveData[currentWave - 1].snakes / snakeSpawnsAmount);
-				Debug.Log(RuntimeServices.op_Addition("Sending ammo to: ", spawn.gameObject.name));
+				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 			if (spawn.enemyType == EnemyType.Bomb)
 			{
 				spawn.SendAmmo(WaveData[currentWave - 1].bombs / bombSpawnsAmount);
-				Debug.Log(RuntimeServices.op_Addition("Sending ammo to: ", spawn.gameObject.name));
+				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 			if (spawn.enemyType == EnemyType.EliteSpider)
 			{
 				spawn.SendAmmo(WaveData[currentWave - 1].eliteSpiders / eliteSpiderSpawnsAmount);
-				Debug.Log(RuntimeServices.op_Addition("Sending ammo to: ", spawn.gameObject.name));
+				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 			if (spawn.enemyType == EnemyType.EliteSnake)
 			{
 				spawn.SendAmmo(WaveData[currentWave - 1].eliteSnakes / eliteSnakeSpawnsAmount);
-				Debug.Log(RuntimeServices.op_Addition("Sending ammo to: ", spawn.gameObject.name));
+				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 			if (spawn.enemyType == EnemyType.EliteBomb)
 			{
 				spawn.SendAmmo(WaveData[currentWave - 1].eliteBombs / eliteBombSpawnsAmount);
-				Debug.Log(RuntimeServices.op_Addition("Sending ammo to: ", spawn.gameObject.name));
+				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 		}
 		int i = 0;

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -80,7 +79,7 @@ public class WeaponSelect : MonoBehaviour
 			// Specials all share a fixed price of 1500.
 			if (specials)
 			{
-				if (weaponUpgradeDescriptionText) weaponUpgradeDescriptionText.text = RuntimeServices.op_Addition("$", 1500);
+				if (weaponUpgradeDescriptionText) weaponUpgradeDescriptionText.text = "$" + 1500;
 				PAndMScript.currentSelectionPrice = 1500;
 			}
 			else

@@ -1,8 +1,6 @@
-// Stand-in for the UnityScript runtime's Array and helpers that src/ calls.
-using System;
+// Stand-in for the UnityScript runtime's Array, which src/ calls.
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityScript.Lang
 {
@@ -57,36 +55,6 @@ namespace UnityScript.Lang
 		public override string ToString()
 		{
 			return string.Join(",", items);
-		}
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a)
-		{
-			return a.Length;
-		}
-	}
-
-	public static class UnityRuntimeServices
-	{
-		/// <summary>The enumerator of an IEnumerable; null gives an empty one.</summary>
-		public static IEnumerator GetEnumerator(object obj)
-		{
-			return obj == null ? System.Array.Empty<object>().GetEnumerator() : ((IEnumerable)obj).GetEnumerator();
-		}
-
-		/// <summary>Would write the loop variable back into a value-type collection; the callers
-		/// iterate reference types only, so nothing to do.</summary>
-		public static void Update(IEnumerator e, object newValue)
-		{
-		}
-
-		/// <summary>Reads a public property or field by name.</summary>
-		public static object GetProperty(object target, string name)
-		{
-			PropertyInfo property = target.GetType().GetProperty(name);
-			return property != null ? property.GetValue(target) : target.GetType().GetField(name).GetValue(target);
 		}
 	}
 }
