@@ -109,12 +109,10 @@ public class AISpider : MonoBehaviour
 		}
 		if (!dead)
 		{
-			float num = 0.1f;
 			Vector3 position = transform.position;
-			float num2 = num;
 			// While alive, the body is pinned at height 0.1 every frame, so rigidbody forces only
 			// move it along the ground.
-			position.y = num2;
+			position.y = 0.1f;
 			transform.position = position;
 		}
 		if ((bool)curWayPoint && !attacking && !dead)
@@ -167,11 +165,11 @@ public class AISpider : MonoBehaviour
 		direction.y = 0;
 		transform.rotation = Quaternion.LookRotation(direction);
 		transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0f);
-		Vector3 vector = transform.TransformDirection(Vector3.forward);
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
 		direction.Normalize();
 		// The force is facing times speed times frame time. The normalized direction is
 		// overwritten here.
-		direction = vector * speed * Time.deltaTime;
+		direction = forward * speed * Time.deltaTime;
 		if ((bool)rigidbody)
 		{
 			rigidbody.AddForce(direction);
@@ -216,17 +214,17 @@ public class AISpider : MonoBehaviour
 			UnityEngine.Object.Destroy(GetComponent(typeof(SphereCollider)));
 			transform.localScale = new Vector3(6f, 6f, 6f);
 			mesh.material = splat;
-			int num = UnityEngine.Random.Range(0, 360);
+			int angle = UnityEngine.Random.Range(0, 360);
 			Vector3 meshAngles = mesh.transform.eulerAngles;
-			meshAngles.y = num;
+			meshAngles.y = angle;
 			mesh.transform.eulerAngles = meshAngles;
 			// The splat sits at -0.155, just under the body height, with a random yaw so splats
 			// look varied.
 			mesh.transform.position = new Vector3(transform.position.x, -0.155f, transform.position.z);
 			transform.parent = null;
-			int num2 = UnityEngine.Random.Range(0, 360);
+			int ownAngle = UnityEngine.Random.Range(0, 360);
 			Vector3 ownAngles = transform.eulerAngles;
-			ownAngles.y = num2;
+			ownAngles.y = ownAngle;
 			transform.eulerAngles = ownAngles;
 			gameObject.isStatic = true;
 			dead = true;
@@ -249,28 +247,28 @@ public class AISpider : MonoBehaviour
 	/// </summary>
 	public virtual AutoWayPoint PickNextWaypoint(AutoWayPoint currentWaypoint)
 	{
-		Vector3 rhs = transform.TransformDirection(Vector3.forward);
-		AutoWayPoint autoWayPoint = currentWaypoint;
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		AutoWayPoint returningWaypoint = currentWaypoint;
 		// Dot products of unit vectors lie in -1..1, so any eligible waypoint beats -10.
-		float num = -10f;
-		foreach (AutoWayPoint item in currentWaypoint.connected)
+		float bestDot = -10f;
+		foreach (AutoWayPoint nextWaypoint in currentWaypoint.connected)
 		{
-			Vector3 rhs2 = Vector3.Normalize(item.transform.position - transform.position);
-			float num2 = Vector3.Dot(rhs2, rhs);
+			Vector3 dir = Vector3.Normalize(nextWaypoint.transform.position - transform.position);
+			float dirDot = Vector3.Dot(dir, forward);
 			RaycastHit hitInfo = default(RaycastHit);
 			if ((bool)target && Physics.Linecast(transform.position, target.position, out hitInfo, mask.value) && hitInfo.transform != target)
 			{
 				curBlockedObject = hitInfo.transform;
 			}
 			timesLinecastCalled++;
-			if (!(num2 > num) || !(item != currentWaypoint) || !curBlockedObject || !(item.transform.root == curBlockedObject.root))
+			if (!(dirDot > bestDot) || !(nextWaypoint != currentWaypoint) || !curBlockedObject || !(nextWaypoint.transform.root == curBlockedObject.root))
 			{
 				continue;
 			}
-			num = num2;
-			autoWayPoint = item;
+			bestDot = dirDot;
+			returningWaypoint = nextWaypoint;
 		}
-		return autoWayPoint;
+		return returningWaypoint;
 	}
 
 	public virtual void OnCollisionStay(Collision collision)

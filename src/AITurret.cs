@@ -83,10 +83,8 @@ public class AITurret : MonoBehaviour
 			}
 			canFire = true;
 			rootRigidbody.isKinematic = true;
-			float num = 0;
 			Vector3 position = rootRigidbody.transform.position;
-			float num2 = num;
-			position.y = num2;
+			position.y = 0;
 			rootRigidbody.transform.position = position;
 		}
 		if (CanSeeTarget() && canFire)
@@ -94,8 +92,8 @@ public class AITurret : MonoBehaviour
 			// BroadcastMessage reaches Fire receivers on this object and all its children.
 			BroadcastMessage("Fire");
 		}
-		Vector3 vector3 = target.position - transform.position;
-		transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(vector3), rotationSpeed * Time.deltaTime);
+		Vector3 direction = target.position - transform.position;
+		transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(direction), rotationSpeed * Time.deltaTime);
 		transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0f);
 	}
 

@@ -78,16 +78,16 @@ public class CameraScript : MonoBehaviour
 			}
 			// Blur and aberration reach full strength at pain 200. For example, pain 50 gives a
 			// quarter.
-			float num = Mathf.Clamp01(playerScript.painAmount / 200f);
-			vignette.blurVignette = 0f + maxBlur * num;
-			vignette.chromaticAberrationIntensity = 0f + maxChromaticAberration * num;
+			float blurAmount = Mathf.Clamp01(playerScript.painAmount / 200f);
+			vignette.blurVignette = maxBlur * blurAmount;
+			vignette.chromaticAberrationIntensity = maxChromaticAberration * blurAmount;
 		}
 		// The audio muffling reaches full at pain 100. Pain 25 gives 16500 Hz, never below
 		// lowPassFilterLowAmount, and it only updates at time scale 1.
-		float num2 = Mathf.Clamp01(playerScript.painAmount / 100f);
+		float muffleAmount = Mathf.Clamp01(playerScript.painAmount / 100f);
 		if (!(Time.timeScale != 1f))
 		{
-			lowPassFilter.cutoffFrequency = 22000f - 22000f * num2;
+			lowPassFilter.cutoffFrequency = 22000f - 22000f * muffleAmount;
 			if (!(lowPassFilter.cutoffFrequency >= lowPassFilterLowAmount))
 			{
 				lowPassFilter.cutoffFrequency = lowPassFilterLowAmount;
@@ -103,18 +103,13 @@ public class CameraScript : MonoBehaviour
 	{
 		if ((bool)player)
 		{
-			float num = mesh.sharedMaterial.mainTextureOffset.x + 0.5f;
-			Vector2 vector = mesh.sharedMaterial.mainTextureOffset;
-			float num2 = num;
-			vector.x = num2;
-			mesh.sharedMaterial.mainTextureOffset = vector;
+			Vector2 offset = mesh.sharedMaterial.mainTextureOffset;
+			offset.x += 0.5f;
+			mesh.sharedMaterial.mainTextureOffset = offset;
 			if (!(mesh.sharedMaterial.mainTextureOffset.x < 1f))
 			{
-				int num3 = 0;
-				Vector2 vector2 = mesh.sharedMaterial.mainTextureOffset;
-				float num4 = num3;
-				vector2.x = num4;
-				mesh.sharedMaterial.mainTextureOffset = vector2;
+				offset.x = 0;
+				mesh.sharedMaterial.mainTextureOffset = offset;
 			}
 		}
 	}
@@ -123,53 +118,38 @@ public class CameraScript : MonoBehaviour
 	{
 		if ((bool)player)
 		{
-			float num = eliteSpider.sharedMaterial.mainTextureOffset.x + 0.5f;
-			Vector2 vector = eliteSpider.sharedMaterial.mainTextureOffset;
-			float num2 = num;
-			vector.x = num2;
-			eliteSpider.sharedMaterial.mainTextureOffset = vector;
+			Vector2 offset = eliteSpider.sharedMaterial.mainTextureOffset;
+			offset.x += 0.5f;
+			eliteSpider.sharedMaterial.mainTextureOffset = offset;
 			if (!(eliteSpider.sharedMaterial.mainTextureOffset.x < 1f))
 			{
-				int num3 = 0;
-				Vector2 vector2 = eliteSpider.sharedMaterial.mainTextureOffset;
-				float num4 = num3;
-				vector2.x = num4;
-				eliteSpider.sharedMaterial.mainTextureOffset = vector2;
+				offset.x = 0;
+				eliteSpider.sharedMaterial.mainTextureOffset = offset;
 			}
 		}
 	}
 
 	public virtual void AnimateMissile()
 	{
-		float num = missile.sharedMaterial.mainTextureOffset.x + 0.5f;
-		Vector2 vector = missile.sharedMaterial.mainTextureOffset;
-		float num2 = num;
-		vector.x = num2;
-		missile.sharedMaterial.mainTextureOffset = vector;
+		Vector2 offset = missile.sharedMaterial.mainTextureOffset;
+		offset.x += 0.5f;
+		missile.sharedMaterial.mainTextureOffset = offset;
 		if (!(missile.sharedMaterial.mainTextureOffset.x < 1f))
 		{
-			int num3 = 0;
-			Vector2 vector2 = missile.sharedMaterial.mainTextureOffset;
-			float num4 = num3;
-			vector2.x = num4;
-			missile.sharedMaterial.mainTextureOffset = vector2;
+			offset.x = 0;
+			missile.sharedMaterial.mainTextureOffset = offset;
 		}
 	}
 
 	public virtual void AnimateMine()
 	{
-		float num = mine.sharedMaterial.mainTextureOffset.x + 0.5f;
-		Vector2 vector = mine.sharedMaterial.mainTextureOffset;
-		float num2 = num;
-		vector.x = num2;
-		mine.sharedMaterial.mainTextureOffset = vector;
+		Vector2 offset = mine.sharedMaterial.mainTextureOffset;
+		offset.x += 0.5f;
+		mine.sharedMaterial.mainTextureOffset = offset;
 		if (!(mine.sharedMaterial.mainTextureOffset.x < 1f))
 		{
-			int num3 = 0;
-			Vector2 vector2 = mine.sharedMaterial.mainTextureOffset;
-			float num4 = num3;
-			vector2.x = num4;
-			mine.sharedMaterial.mainTextureOffset = vector2;
+			offset.x = 0;
+			mine.sharedMaterial.mainTextureOffset = offset;
 		}
 	}
 
