@@ -44,14 +44,9 @@ public class AIMiner : MonoBehaviour
     {
         this.combo = GameObject.Find("Combo1");
         this.spawns = GameObject.FindGameObjectsWithTag("Respawn");
-        GameObject gameObjectBatch;
-        gameObjectBatch = this.splatBatch;
-        if (null == gameObjectBatch)
+        if (null == this.splatBatch)
         {
-            gameObjectBatch = GameObject.Find("SplatBatch");
-            {
-                this.splatBatch = gameObjectBatch;
-            }
+            this.splatBatch = GameObject.Find("SplatBatch");
         }
         this.underground = true;
         this.bulletReceiver = this.transform.Find("ExtraCollider");
@@ -61,21 +56,21 @@ public class AIMiner : MonoBehaviour
 
     public virtual IEnumerator DigUp()
     {
-        GameObject spawnsLocal;
+        GameObject spawn;
         // Throws if no object is tagged "Respawn", because Random.Range(0, 0) returns 0 and index
         // 0 of an empty array is out of range.
-        spawnsLocal = this.spawns[UnityEngine.Random.Range(0, this.spawns.Length)];
+        spawn = this.spawns[UnityEngine.Random.Range(0, this.spawns.Length)];
         Vector3 p;
         // Offsets the surfacing point by up to 1.5 units on x and z, so miners sharing a spawn do
         // not overlap exactly.
-        p.x = spawnsLocal.transform.position.x + UnityEngine.Random.Range(-1.5f, 1.5f);
-        p.z = spawnsLocal.transform.position.z + UnityEngine.Random.Range(-1.5f, 1.5f);
+        p.x = spawn.transform.position.x + UnityEngine.Random.Range(-1.5f, 1.5f);
+        p.z = spawn.transform.position.z + UnityEngine.Random.Range(-1.5f, 1.5f);
         p.y = this.transform.position.y;
         this.transform.position = p;
         this.rigidbody.isKinematic = true;
         // The integer overload of Random.Range excludes the upper bound, so this waits 2, 3 or 4
         // whole seconds.
-        yield return new WaitForSeconds(((float)UnityEngine.Random.Range(2, 5)));
+        yield return new WaitForSeconds(UnityEngine.Random.Range(2, 5));
         Vector3 p0;
         p0.x = this.transform.position.x;
         p0.z = this.transform.position.z;
@@ -83,28 +78,22 @@ public class AIMiner : MonoBehaviour
         UnityEngine.Object.Instantiate(this.moleHill, p0, this.moleHill.rotation);
         this.digState = DigState.Up;
         this.increaseVelocity = true;
-        float fl1;
-        fl1 = 1f;
         Color color;
         color = this.mesh2.renderer.material.color;
-        color.a = fl1;
+        color.a = 1f;
         this.mesh2.renderer.material.color = color;
-        float fl2;
-        fl2 = 1f;
         Color color0;
         color0 = this.mesh.renderer.material.color;
-        color0.a = fl2;
+        color0.a = 1f;
         this.mesh.renderer.material.color = color0;
         this.audio.Play();
-        float fl3;
         // Starts below ground so that the Up state in Update can raise it toward y = 0 at 0.2
         // units per second.
-        fl3 = -.41f;
         Vector3 p1;
         p1 = this.transform.position;
-        p1.y = fl3;
+        p1.y = -.41f;
         this.transform.position = p1;
-        yield return new WaitForSeconds(((float)UnityEngine.Random.Range(5, 7)));
+        yield return new WaitForSeconds(UnityEngine.Random.Range(5, 7));
         // Physics is enabled only while idle on the surface; Move pushes with AddForce, which has
         // no effect on a kinematic body.
         this.rigidbody.isKinematic = false;
@@ -170,19 +159,15 @@ public class AIMiner : MonoBehaviour
         if (this.digState == DigState.Down)
         {
             this.transform.Translate(0, -.2f * Time.deltaTime, 0);
-            float a;
             // Fades at 8 alpha per second, so the mesh is fully transparent about 0.125 s into the
             // Down state.
-            a = this.mesh2.renderer.material.color.a - 8 * Time.deltaTime;
             Color color;
             color = this.mesh2.renderer.material.color;
-            color.a = a;
+            color.a = this.mesh2.renderer.material.color.a - 8 * Time.deltaTime;
             this.mesh2.renderer.material.color = color;
-            float a0;
-            a0 = this.mesh.renderer.material.color.a - 8 * Time.deltaTime;
             Color color0;
             color0 = this.mesh.renderer.material.color;
-            color0.a = a0;
+            color0.a = this.mesh.renderer.material.color.a - 8 * Time.deltaTime;
             this.mesh.renderer.material.color = color0;
         }
         if (this.digState == DigState.Up)
@@ -198,27 +183,21 @@ public class AIMiner : MonoBehaviour
             // when surfacing starts, so this increase is clamped by Color.
             if (!(this.transform.position.y <= -.02f))
             {
-                float a1;
-                a1 = this.mesh2.renderer.material.color.a + .5f * Time.deltaTime;
                 Color color1;
                 color1 = this.mesh2.renderer.material.color;
-                color1.a = a1;
+                color1.a = this.mesh2.renderer.material.color.a + .5f * Time.deltaTime;
                 this.mesh2.renderer.material.color = color1;
-                float a2;
-                a2 = this.mesh.renderer.material.color.a + .5f * Time.deltaTime;
                 Color color2;
                 color2 = this.mesh.renderer.material.color;
-                color2.a = a2;
+                color2.a = this.mesh.renderer.material.color.a + .5f * Time.deltaTime;
                 this.mesh.renderer.material.color = color2;
             }
         }
         if (this.digState == DigState.Idle)
         {
-            float fl;
-            fl = 0;
             Vector3 p;
             p = this.transform.position;
-            p.y = fl;
+            p.y = 0;
             this.transform.position = p;
         }
         // The underground flag stays true until the first surfacing wait ends, so the miner never
@@ -239,19 +218,15 @@ public class AIMiner : MonoBehaviour
         // PingPong sweeps 0→270→0 over 5.4 s (100 degrees per second). Adding the per-surfacing
         // random offset gives a heading that weaves back and forth.
         this.changeRotation = Mathf.PingPong(Time.time * 100, 270);
-        float fl;
-        fl = this.changeRotation + this.randomRotation;
         Vector3 e;
         e = this.transform.eulerAngles;
-        e.y = fl;
+        e.y = this.changeRotation + this.randomRotation;
         this.transform.eulerAngles = e;
         // Clears pitch and roll so the forward force stays horizontal.
         this.transform.eulerAngles = new Vector3(0, this.transform.eulerAngles.y, 0);
         Vector3 v;
         v = this.transform.TransformDirection(Vector3.forward);
-        Vector3 vector3;
-        vector3 = v * this.speed * Time.deltaTime;
-        this.rigidbody.AddForce(vector3);
+        this.rigidbody.AddForce(v * this.speed * Time.deltaTime);
     }
 
     public virtual void ApplyDamage(float damage)

@@ -48,14 +48,9 @@ public class AISlime : MonoBehaviour
         this.PAndM = GameObject.Find("MoneyCount");
         this.combo = GameObject.Find("Combo1");
         this.fullSpeed = this.speed;
-        GameObject gameObjectBatch;
-        gameObjectBatch = this.splatBatch;
-        if (null == gameObjectBatch)
+        if (null == this.splatBatch)
         {
-            gameObjectBatch = GameObject.Find("SplatBatch");
-            {
-                this.splatBatch = gameObjectBatch;
-            }
+            this.splatBatch = GameObject.Find("SplatBatch");
         }
         this.bulletReceiver = this.transform.Find("ExtraCollider");
         if (null == this.target
@@ -97,11 +92,9 @@ public class AISlime : MonoBehaviour
         }
         if (!this.dead)
         {
-            float y;
-            y = 0.1f;
             Vector3 p;
             p = this.transform.position;
-            p.y = y;
+            p.y = 0.1f;
             this.transform.position = p;
         }
         if (!this.attacking && this.dead == false && (bool)this.curWayPoint)
@@ -242,11 +235,10 @@ public class AISlime : MonoBehaviour
             // Detaches the parent so the splat is not moved or destroyed with the rest of the
             // chain.
             this.transform.parent.parent = null;
-            int i;
-            i = UnityEngine.Random.Range(0, 360);
+            int angle = UnityEngine.Random.Range(0, 360);
             Vector3 e;
             e = this.transform.eulerAngles;
-            e.y = i;
+            e.y = angle;
             this.transform.eulerAngles = e;
             this.gameObject.isStatic = true;
             this.dead = true;
@@ -285,7 +277,7 @@ public class AISlime : MonoBehaviour
             {
                 this.curBlockedObject = playerHit.transform;
             }
-            this.timesLinecastCalled = checked(this.timesLinecastCalled + 1);
+            this.timesLinecastCalled += 1;
             UnityEngine.Debug.Log("Linecast Called " + this.timesLinecastCalled + " times");
             // Until a blocker has been recorded nothing qualifies. If nothing qualifies, the current
             // waypoint is returned.

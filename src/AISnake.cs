@@ -25,22 +25,13 @@ public class AISnake : MonoBehaviour
     public GameObject PAndM;
     public bool elite;
 
-    public AISnake()
-    {
-    }
-
     public virtual void Start()
     {
         // The reward SendMessage fails if this object is absent.
         this.PAndM = GameObject.Find("MoneyCount");
-        GameObject gameObjectBatch;
-        gameObjectBatch = this.splatBatch;
-        if (null == gameObjectBatch)
+        if (null == this.splatBatch)
         {
-            gameObjectBatch = GameObject.Find("SplatBatch");
-            {
-                this.splatBatch = gameObjectBatch;
-            }
+            this.splatBatch = GameObject.Find("SplatBatch");
         }
         this.bulletReceiver = this.transform.Find("ExtraCollider");
         this.dead = false;
@@ -49,11 +40,9 @@ public class AISnake : MonoBehaviour
     public virtual void Update()
     {
         // Pinned to the ground even when dead.
-        float y;
-        y = 0;
         Vector3 p;
         p = this.transform.position;
-        p.y = y;
+        p.y = 0;
         this.transform.position = p;
         if (!this.dead)
         {
@@ -64,19 +53,15 @@ public class AISnake : MonoBehaviour
     public virtual void Move()
     {
         this.changeRotation = Mathf.PingPong(Time.time * 100, 270);
-        float fl;
-        // Lerp on raw degrees, with no wrap-around, so near 0/360 the snake can turn the long way.
-        fl = Mathf.Lerp(this.transform.eulerAngles.y, this.changeRotation + this.randomRotation, 10 * Time.deltaTime);
         Vector3 e;
         e = this.transform.eulerAngles;
-        e.y = fl;
+        // Lerp on raw degrees, with no wrap-around, so near 0/360 the snake can turn the long way.
+        e.y = Mathf.Lerp(this.transform.eulerAngles.y, this.changeRotation + this.randomRotation, 10 * Time.deltaTime);
         this.transform.eulerAngles = e;
         this.transform.eulerAngles = new Vector3(0, this.transform.eulerAngles.y, 0);
         Vector3 v;
         v = this.transform.TransformDirection(Vector3.forward);
-        Vector3 vector3;
-        vector3 = v * this.speed * Time.deltaTime;
-        this.rigidbody.AddForce(vector3);
+        this.rigidbody.AddForce(v * this.speed * Time.deltaTime);
     }
 
     public virtual void ApplyDamage(float damage)
