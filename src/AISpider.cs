@@ -69,7 +69,6 @@ public class AISpider : MonoBehaviour
 		fullSpeed = speed;
 		combo = GameObject.Find("Combo1");
 		PAndM = GameObject.Find("MoneyCount");
-		fullSpeed = speed;
 		if (splatBatch == null)
 		{
 			splatBatch = GameObject.Find("SplatBatch");

@@ -36,7 +36,7 @@ public class C4 : MonoBehaviour {
 		// the pool.
 		c4Array = new Charges[10];
 		
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < c4Array.Length; i++)
 		{
 			newC4 = Instantiate(bullet, restPoint.position, bullet.transform.rotation) as GameObject;
 			

@@ -15,27 +15,25 @@ public class Explosion : MonoBehaviour
 	public virtual void Start()
 	{
 		Vector3 position = transform.position;
-		Collider[] array = Physics.OverlapSphere(position, explosionRadius);
-		int i = 0;
-		for (int length = array.Length; i < length; i++)
+		Collider[] colliders = Physics.OverlapSphere(position, explosionRadius);
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Vector3 b = array[i].ClosestPointOnBounds(position);
-			float num = Vector3.Distance(b, position);
+			Vector3 closestPoint = colliders[i].ClosestPointOnBounds(position);
+			float distance = Vector3.Distance(closestPoint, position);
 			// Damage falls off linearly from the closest bounds point. With radius 5 and damage
 			// 100, a point 2 away takes 60 damage, and Hurt gets an eighth of that, 7.5.
-			float num2 = 1f - Mathf.Clamp01(num / explosionRadius);
-			num2 *= explosionDamage;
-			array[i].SendMessageUpwards("ApplyDamage", num2, SendMessageOptions.DontRequireReceiver);
-			array[i].SendMessageUpwards("Hurt", num2 / 8f, SendMessageOptions.DontRequireReceiver);
+			float damage = 1f - Mathf.Clamp01(distance / explosionRadius);
+			damage *= explosionDamage;
+			colliders[i].SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
+			colliders[i].SendMessageUpwards("Hurt", damage / 8f, SendMessageOptions.DontRequireReceiver);
 		}
 		// Force is applied in a second pass after damage, with an upward modifier of 3.
-		array = Physics.OverlapSphere(position, explosionRadius);
-		int j = 0;
-		for (int length2 = array.Length; j < length2; j++)
+		colliders = Physics.OverlapSphere(position, explosionRadius);
+		for (int j = 0; j < colliders.Length; j++)
 		{
-			if ((bool)array[j].rigidbody)
+			if (colliders[j].rigidbody)
 			{
-				array[j].rigidbody.AddExplosionForce(explosionPower, position, explosionRadius, 3f);
+				colliders[j].rigidbody.AddExplosionForce(explosionPower, position, explosionRadius, 3f);
 			}
 		}
 	}

@@ -20,11 +20,9 @@ public class ExplosionForce : MonoBehaviour {
 	public virtual void Explode() {
 		Vector3 explosionPos = transform.position;
 		Collider[] colliders = Physics.OverlapSphere(explosionPos,explosionRadius);
-		colliders = Physics.OverlapSphere(explosionPos,explosionRadius);
 		int index = 0;
-		Collider[] hits = colliders;
-		while (index < hits.Length) {
-			Collider hit = hits[index];
+		while (index < colliders.Length) {
+			Collider hit = colliders[index];
 			if (hit.rigidbody) {
 				hit.rigidbody.AddExplosionForce(explosionPower,explosionPos,explosionRadius,3.0f);
 			}

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Collections;
 using UnityEngine;
 
@@ -46,7 +45,6 @@ public class FireSpreadPoint : MonoBehaviour
 				}
 			}
 		}
-		yield break;
 	}
 	
 	public virtual void OnParticleCollision()

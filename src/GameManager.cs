@@ -7,8 +7,6 @@ public class GameManager : MonoBehaviour {
 	public Player player;
 	private GameObject[] weaponsArray;
 	private bool changed;
-	public GameManager() {
-	}
 	public virtual void Start() {
 		weaponsArray = player.weapons;
 	}

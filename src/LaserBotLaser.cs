@@ -142,6 +142,5 @@ public class LaserBotLaser : MonoBehaviour
 				currentAmmo = maxAmmo;
 			}
 		}
-		yield break;
 	}
 }

@@ -27,10 +27,6 @@ public class Mine : MonoBehaviour
 
 	private Transform mainCam;
 	
-	public Mine()
-	{
-	}
-	
 	public virtual void Start()
 	{
 		if (splatBatch == null) {
@@ -82,7 +78,6 @@ public class Mine : MonoBehaviour
 		mainCam.SendMessage("BloomUp");
 		yield return new WaitForSeconds(10);
 		Destroy(gameObject);
-		yield break;
 	}
 	
 	public virtual void ApplyDamage(float damage)

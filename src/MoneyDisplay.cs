@@ -2,9 +2,6 @@
 public class MoneyDisplay : UnityEngine.MonoBehaviour
 {
     public PointsAndMoney PAndM;
-    public MoneyDisplay()
-    {
-    }
     /// <summary>
     /// Runs every frame, so the label follows money changes without any notification.
     /// </summary>

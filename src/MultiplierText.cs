@@ -18,14 +18,14 @@ public class MultiplierText : MonoBehaviour {
 		// The int cast truncates each frame's growth. At 60 fps, 400 × 0.0167 ≈ 6.67, so 6 points
 		// are added; frames shorter than 2.5 ms add nothing.
 		if (scalingIn)
-			((GUIText)GetComponent(typeof(GUIText))).fontSize = (int)(((GUIText)GetComponent(typeof(GUIText))).fontSize + 400 * Time.deltaTime);
+			guiText.fontSize = (int)(guiText.fontSize + 400 * Time.deltaTime);
 		if (!scalingIn && scaling)
-			((GUIText)GetComponent(typeof(GUIText))).fontSize = (int)(((GUIText)GetComponent(typeof(GUIText))).fontSize - 400 * Time.deltaTime);
-		if (((GUIText)GetComponent(typeof(GUIText))).fontSize > 60)
+			guiText.fontSize = (int)(guiText.fontSize - 400 * Time.deltaTime);
+		if (guiText.fontSize > 60)
 			scalingIn = false;
 		// Clamping to 15 stops shrinking.
-		if (((GUIText)GetComponent(typeof(GUIText))).fontSize < 15) {
-			((GUIText)GetComponent(typeof(GUIText))).fontSize = 15;
+		if (guiText.fontSize < 15) {
+			guiText.fontSize = 15;
 			scaling = false;
 			
 		}

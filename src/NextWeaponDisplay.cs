@@ -14,7 +14,7 @@ public class NextWeaponDisplay : MonoBehaviour
 		{
 			// lerpedPoints is used rather than points, so the countdown follows the displayed
 			// points; a negative result is shown as it is.
-			nextWeapon = checked((int) (player.weaponAwards[player.currentAwardedWeapon] - PAndM.lerpedPoints));
+			nextWeapon = (int) (player.weaponAwards[player.currentAwardedWeapon] - PAndM.lerpedPoints);
 			guiText.text = "Next Weapon in " + nextWeapon + " points";
 		}
 		else guiText.text = "All weapons unlocked!";

@@ -17,10 +17,6 @@ public class SnakeSegment : MonoBehaviour
 
 	private bool dead;
 	
-	public SnakeSegment()
-	{
-	}
-	
 	/// <summary>
 	/// Pins the segment to y 0. Death waits for Update, so it lands a frame after the hit.
 	/// </summary>
@@ -80,6 +76,5 @@ public class SnakeSegment : MonoBehaviour
 		gameObject.isStatic = true;
 		yield return new WaitForSeconds(10);
 		Destroy(gameObject);
-		yield break;
 	}
 }

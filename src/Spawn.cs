@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [Serializable]
@@ -97,8 +96,7 @@ public class Spawn : MonoBehaviour
 		// It draws rescans plus 1 random points and keeps only the last one, so the extra draws do
 		// not change the odds.
 		Spawn[] points = FindObjectsOfType(typeof(Spawn)) as Spawn[];
-		int scan = 0;
-		for (; scan <= rescans; scan++) {
+		for (int scan = 0; scan <= rescans; scan++) {
 			mySpawn = points[UnityEngine.Random.Range(0,points.Length)];
 		}
 		// Ammo only moves to a different, unseen point of the same enemy type. Any failed try

@@ -16,10 +16,6 @@ public class SubmitScore : MonoBehaviour
 
     public GUIText scoreText;
 
-    public SubmitScore()
-    {
-    }
-
     public virtual void Start()
     {
         // Yields 0 when no score was saved.

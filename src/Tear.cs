@@ -9,10 +9,6 @@ public class Tear : MonoBehaviour
 
 	public float timeout;
 	
-	public Tear()
-	{
-	}
-	
 	public virtual IEnumerator Start()
 	{
 		int angle = UnityEngine.Random.Range(0,360);
@@ -21,7 +17,6 @@ public class Tear : MonoBehaviour
 		transform.eulerAngles = euler;
 		yield return new WaitForSeconds(20f);
 		Destroy(gameObject);
-		yield break;
 	}
 	
 	public virtual void Update()

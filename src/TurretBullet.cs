@@ -15,7 +15,6 @@ public class TurretBullet : MonoBehaviour
 	{
 		yield return new WaitForSeconds(destroyTimer);
 		Destroy(gameObject);
-		yield break;
 	}
 	
 	/// <summary>

@@ -60,12 +60,12 @@ public class WaveManager : MonoBehaviour
 		allSpawns = UnityEngine.Object.FindObjectsOfType(typeof(Spawn)) as Spawn[];
 		foreach (Spawn spawn in allSpawns)
 		{
-			if (spawn.enemyType == EnemyType.Spider) spiderSpawnsAmount = checked(spiderSpawnsAmount + 1);
-			if (spawn.enemyType == EnemyType.Snake) snakeSpawnsAmount = checked(snakeSpawnsAmount + 1);
-			if (spawn.enemyType == EnemyType.Bomb) bombSpawnsAmount = checked(bombSpawnsAmount + 1);
-			if (spawn.enemyType == EnemyType.EliteSpider) eliteSpiderSpawnsAmount = checked(eliteSpiderSpawnsAmount + 1);
-			if (spawn.enemyType == EnemyType.EliteSnake) eliteSnakeSpawnsAmount = checked(eliteSnakeSpawnsAmount + 1);
-			if (spawn.enemyType == EnemyType.EliteBomb) eliteBombSpawnsAmount = checked(eliteBombSpawnsAmount + 1);
+			if (spawn.enemyType == EnemyType.Spider) spiderSpawnsAmount += 1;
+			if (spawn.enemyType == EnemyType.Snake) snakeSpawnsAmount += 1;
+			if (spawn.enemyType == EnemyType.Bomb) bombSpawnsAmount += 1;
+			if (spawn.enemyType == EnemyType.EliteSpider) eliteSpiderSpawnsAmount += 1;
+			if (spawn.enemyType == EnemyType.EliteSnake) eliteSnakeSpawnsAmount += 1;
+			if (spawn.enemyType == EnemyType.EliteBomb) eliteBombSpawnsAmount += 1;
 		}
 		// The first wave is sent once the spawns are counted, so its counts can be split among them.
 		StartCoroutine_Auto(NewWave());
@@ -81,7 +81,7 @@ public class WaveManager : MonoBehaviour
 		{
 			// A spawn counts as empty once its ammo is used up; nothing counts before the first
 			// wave.
-			if (spawn.ammo == 0 && currentWave > 0) emptySpawns = checked(emptySpawns + 1);
+			if (spawn.ammo == 0 && currentWave > 0) emptySpawns += 1;
 		}
 		// A new wave waits until every child enemy (turrets, laser bots) is gone and every spawn
 		// is empty. The countdown pauses while the shop sets the time scale to 0.
@@ -115,14 +115,14 @@ public class WaveManager : MonoBehaviour
 	{
 		// At most one health pack every ten waves: with lastTenthWave 0 the first spawns when
 		// currentWave is 10.
-		if (currentWave > checked(lastTenthWave + 9))
+		if (currentWave > lastTenthWave + 9)
 		{
 			lastTenthWave = currentWave;
 			UnityEngine.Object.Instantiate(health, health.position, health.rotation);
 			begin.StartCoroutine_Auto(begin.ShowIt("Health Pack Spawned!"));
 		}
 		timeout = 6f;
-		currentWave = checked(currentWave + 1);
+		currentWave += 1;
 		Debug.Log("Starting New Wave " + currentWave);
 		foreach (Spawn spawn in allSpawns)
 		{
@@ -160,10 +160,9 @@ public class WaveManager : MonoBehaviour
 				Debug.Log("Sending ammo to: " + spawn.gameObject.name);
 			}
 		}
-		int i = 0;
 		// Uses <= with a > 0 guard: a count of n spawns n+1 turrets, and 0 spawns none. Miners and
 		// laser bots behave the same.
-		for (; i <= WaveData[currentWave - 1].turrets; i++)
+		for (int i = 0; i <= WaveData[currentWave - 1].turrets; i++)
 		{
 			if (WaveData[currentWave - 1].turrets > 0)
 			{
@@ -173,13 +172,11 @@ public class WaveManager : MonoBehaviour
 				currentTurret.parent = transform;
 			}
 		}
-		i = 0;
-		for (; i <= WaveData[currentWave - 1].miners; i++)
+		for (int i = 0; i <= WaveData[currentWave - 1].miners; i++)
 		{
 			if (WaveData[currentWave - 1].miners > 0) UnityEngine.Object.Instantiate(miner, transform.position, miner.transform.rotation);
 		}
-		i = 0;
-		for (; i <= WaveData[currentWave - 1].laserBots; i++)
+		for (int i = 0; i <= WaveData[currentWave - 1].laserBots; i++)
 		{
 			if (WaveData[currentWave - 1].laserBots > 0)
 			{
