@@ -288,8 +288,4 @@ public class AISpider : MonoBehaviour
 			lastShot = Time.time;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

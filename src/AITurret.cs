@@ -118,8 +118,4 @@ public class AITurret : MonoBehaviour
 			dead = true;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -16,8 +16,4 @@ public class BakeSplat : MonoBehaviour
 		renderer.material.mainTexture = texture2D;
 		Debug.Log("Baked" + position);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

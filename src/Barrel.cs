@@ -22,8 +22,4 @@ public class Barrel : MonoBehaviour
 			dead = true;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

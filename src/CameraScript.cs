@@ -157,8 +157,4 @@ public class CameraScript : MonoBehaviour
 	{
 		fadingIn = true;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -51,8 +51,4 @@ public class CrumpleMesh : MonoBehaviour
 		// Bounds are recalculated so culling follows the moved vertices.
 		mesh.RecalculateBounds();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -37,8 +37,4 @@ public class Explosion : MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

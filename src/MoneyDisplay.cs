@@ -10,7 +10,4 @@ public class MoneyDisplay : UnityEngine.MonoBehaviour
         // Concatenating with an empty string turns the money value into text for the label.
         guiText.text = string.Empty + PAndM.money;
     }
-    public virtual void Main()
-    {
-    }
 }

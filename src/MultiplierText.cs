@@ -31,7 +31,4 @@ public class MultiplierText : MonoBehaviour {
 		}
 
 	}
-
-	public virtual void Main() {
-	}
 }

@@ -10,8 +10,4 @@ public class StaticBatcher : MonoBehaviour
 		// afterwards.
 		StaticBatchingUtility.Combine(gameObject);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

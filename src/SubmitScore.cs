@@ -52,8 +52,4 @@ public class SubmitScore : MonoBehaviour
         // Reloads scene 0 right after sending, so a second press can't resubmit from this screen.
         Application.LoadLevel(0);
     }
-
-    public virtual void Main()
-    {
-    }
 }
