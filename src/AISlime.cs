@@ -97,7 +97,7 @@ public class AISlime : MonoBehaviour
             p.y = 0.1f;
             this.transform.position = p;
         }
-        if (!this.attacking && this.dead == false && (bool)this.curWayPoint)
+        if (!this.attacking && this.dead == false && this.curWayPoint)
         {
             Vector3 position;
             position = this.curWayPoint.transform.position;
@@ -159,11 +159,11 @@ public class AISlime : MonoBehaviour
 
     public virtual void ApplyDamage(float damage)
     {
-        if ((bool)this.hingeJoint)
+        if (this.hingeJoint)
         {
             // Only a segment whose chain ends after one link takes full damage. Others take a
             // tenth and spill blood, and elite inner segments take none.
-            if (!(bool)this.hingeJoint.connectedBody.hingeJoint.connectedBody)
+            if (!this.hingeJoint.connectedBody.hingeJoint.connectedBody)
             {
                 this.hp -= damage;
             }
@@ -201,25 +201,25 @@ public class AISlime : MonoBehaviour
             this.dead = true;
             // Non-elite segments pass death two links down the chain with SendMessage, so a chain
             // dies segment by segment.
-            if ((bool)this.hingeJoint && (bool)this.hingeJoint.connectedBody.hingeJoint.connectedBody
+            if (this.hingeJoint && this.hingeJoint.connectedBody.hingeJoint.connectedBody
                 && this.elite == false)
             {
                 this.hingeJoint.connectedBody.hingeJoint.connectedBody.SendMessage("Die", SendMessageOptions.DontRequireReceiver);
             }
-            if ((bool)this.fire)
+            if (this.fire)
             {
                 UnityEngine.Object.Destroy(this.fire.gameObject);
             }
             // Removes the directly connected body, which is always another segment.
-            if ((bool)this.hingeJoint) UnityEngine.Object.Destroy(this.hingeJoint.connectedBody.gameObject);
-            if ((bool)this.bulletReceiver)
+            if (this.hingeJoint) UnityEngine.Object.Destroy(this.hingeJoint.connectedBody.gameObject);
+            if (this.bulletReceiver)
             {
                 UnityEngine.Object.Destroy(this.bulletReceiver.gameObject);
             }
             UnityEngine.Object.Destroy(this.GetComponent(typeof(HingeJoint)));
             UnityEngine.Object.Destroy(this.GetComponent(typeof(Rigidbody)));
             this.transform.rotation = Quaternion.identity;
-            if ((bool)this.splatParticle)
+            if (this.splatParticle)
             {
                 this.splatParticle.emit = true;
                 this.splatParticle.transform.parent = null;
@@ -282,7 +282,7 @@ public class AISlime : MonoBehaviour
             // Until a blocker has been recorded nothing qualifies. If nothing qualifies, the current
             // waypoint is returned.
             if (dirDot > bestDot && nextWaypoint != currentWaypoint
-                && (bool)this.curBlockedObject && nextWaypoint.transform.root == this.curBlockedObject.root)
+                && this.curBlockedObject && nextWaypoint.transform.root == this.curBlockedObject.root)
             {
                 bestDot = dirDot;
                 returningWaypoint = nextWaypoint;

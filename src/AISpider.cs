@@ -74,7 +74,7 @@ public class AISpider : MonoBehaviour
 			splatBatch = GameObject.Find("SplatBatch");
 		}
 		bulletReceiver = transform.Find("ExtraCollider");
-		if (target == null && (bool)GameObject.FindWithTag("Player"))
+		if (target == null && GameObject.FindWithTag("Player"))
 		{
 			target = GameObject.FindWithTag("Player").transform;
 		}
@@ -114,7 +114,7 @@ public class AISpider : MonoBehaviour
 			position.y = 0.1f;
 			transform.position = position;
 		}
-		if ((bool)curWayPoint && !attacking && !dead)
+		if (curWayPoint && !attacking && !dead)
 		{
 			Vector3 position2 = curWayPoint.transform.position;
 			if (Vector3.Distance(position2, transform.position) < pickNextWaypointDistance)
@@ -169,7 +169,7 @@ public class AISpider : MonoBehaviour
 		// The force is facing times speed times frame time. The normalized direction is
 		// overwritten here.
 		direction = forward * speed * Time.deltaTime;
-		if ((bool)rigidbody)
+		if (rigidbody)
 		{
 			rigidbody.AddForce(direction);
 		}
@@ -255,7 +255,7 @@ public class AISpider : MonoBehaviour
 			Vector3 dir = Vector3.Normalize(nextWaypoint.transform.position - transform.position);
 			float dirDot = Vector3.Dot(dir, forward);
 			RaycastHit hitInfo = default(RaycastHit);
-			if ((bool)target && Physics.Linecast(transform.position, target.position, out hitInfo, mask.value) && hitInfo.transform != target)
+			if (target && Physics.Linecast(transform.position, target.position, out hitInfo, mask.value) && hitInfo.transform != target)
 			{
 				curBlockedObject = hitInfo.transform;
 			}

@@ -66,7 +66,7 @@ public class CameraScript : MonoBehaviour
 			pauseLowPass.cutoffFrequency = 22000f;
 		}
 		// blur is gone on low quality, so the vignette is only driven when the effects exist.
-		if ((bool)blur)
+		if (blur)
 		{
 			if (shop.active)
 			{
@@ -101,7 +101,7 @@ public class CameraScript : MonoBehaviour
 	/// </summary>
 	public virtual void AnimateSpider()
 	{
-		if ((bool)player)
+		if (player)
 		{
 			Vector2 offset = mesh.sharedMaterial.mainTextureOffset;
 			offset.x += 0.5f;
@@ -116,7 +116,7 @@ public class CameraScript : MonoBehaviour
 
 	public virtual void AnimateEliteSpider()
 	{
-		if ((bool)player)
+		if (player)
 		{
 			Vector2 offset = eliteSpider.sharedMaterial.mainTextureOffset;
 			offset.x += 0.5f;
