@@ -96,9 +96,8 @@ public class AILaserBot : MonoBehaviour
 			
 			// High drag once grounded stops the wander forces from building up speed.
 			root.drag = 12;
-			var newPosition = 0f;
 			Vector3 rootPosition = root.transform.position;
-			rootPosition.y = newPosition;
+			rootPosition.y = 0;
 			root.transform.position = rootPosition;
 		}
 	

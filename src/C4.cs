@@ -53,13 +53,13 @@ public class C4 : MonoBehaviour {
 		if (currentLevel < levelAttributes.Length)
 			upgradeDetails.price = levelAttributes[currentLevel].price;
 		
-		var lessWorse = 0;
+		var cacheIncrease = 0;
 			
 		if (currentLevel > 0 && currentLevel < levelAttributes.Length)
 		{	
 			// For example, caches 2 then 4 show "Live limit + 2".
-			lessWorse = levelAttributes[currentLevel].cache - levelAttributes[currentLevel - 1].cache;
-			upgradeDetails.upgradeDetailsLineOne = "Current level: " + currentLevel + "\n\nUpgrade details:\nLive limit + " + lessWorse  + "\n$" + levelAttributes[currentLevel].price;
+			cacheIncrease = levelAttributes[currentLevel].cache - levelAttributes[currentLevel - 1].cache;
+			upgradeDetails.upgradeDetailsLineOne = "Current level: " + currentLevel + "\n\nUpgrade details:\nLive limit + " + cacheIncrease  + "\n$" + levelAttributes[currentLevel].price;
 		}
 			
 		

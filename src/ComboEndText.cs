@@ -32,9 +32,9 @@ public class ComboEndText : MonoBehaviour
             if(!(guiText.material.color.a <= 0)){
                 // Fades at half alpha per second, so it is gone about 2 seconds after fading
                 // starts.
-                var newGui = guiText.material.color.a - .5f * Time.deltaTime;
+                var newAlpha = guiText.material.color.a - .5f * Time.deltaTime;
             Color faded = guiText.material.color;
-            faded.a = newGui;
+            faded.a = newAlpha;
             guiText.material.color = faded;
             }
         }

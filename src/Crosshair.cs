@@ -37,16 +37,16 @@ public class Crosshair : MonoBehaviour {
 			comboOffsetY.y = Input.mousePosition.y + 50;
 			comboEndText.pixelOffset = comboOffsetY;
 			
-			Rect overHeatRectH = guiTexture.pixelInset;
+			Rect crosshairRectH = guiTexture.pixelInset;
 			// In play the crosshair is centred on the mouse position.
 			float tmpH = Input.mousePosition.x - guiTexture.pixelInset.width / 2;
-			overHeatRectH.x = tmpH;
-			guiTexture.pixelInset = overHeatRectH;
+			crosshairRectH.x = tmpH;
+			guiTexture.pixelInset = crosshairRectH;
 		
-			Rect overHeatRectV = guiTexture.pixelInset;
+			Rect crosshairRectV = guiTexture.pixelInset;
 			float tmpV = Input.mousePosition.y - guiTexture.pixelInset.height / 2;
-			overHeatRectV.y = tmpV;
-			guiTexture.pixelInset = overHeatRectV;
+			crosshairRectV.y = tmpV;
+			guiTexture.pixelInset = crosshairRectV;
 			
 			guiTexture.texture = crosshair;
 		}

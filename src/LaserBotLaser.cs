@@ -78,10 +78,10 @@ public class LaserBotLaser : MonoBehaviour
 	{
 		StartCoroutine(Shoot());
 		// Both beam ends are flattened to y 0 so the line stays on the ground plane.
-		Vector3 end;
-		end.x = this.end.position.x;
-		end.y = 0;
-		end.z = this.end.position.z;
+		Vector3 endPoint;
+		endPoint.x = end.position.x;
+		endPoint.y = 0;
+		endPoint.z = end.position.z;
         Vector3 start;
 		start.x = this.transform.position.x;
 		start.y = 0;
@@ -90,7 +90,7 @@ public class LaserBotLaser : MonoBehaviour
 		if (!dead) {
 			if (usingLasers) {
 				damageStrip.active = true;
-				line.SetPosition(1,end);
+				line.SetPosition(1,endPoint);
 				line.SetPosition(0,start);
 			}
 		}
@@ -130,8 +130,8 @@ public class LaserBotLaser : MonoBehaviour
 			rotation = transform.rotation;
 			rotation.z = 0;
 			transform.rotation = rotation;
-			Rigidbody currentWeapon = (Rigidbody)Instantiate(bullet,transform.position,bullet.transform.rotation);
-			currentWeapon.velocity = transform.TransformDirection(Vector3.forward) * bulletSpeed;
+			Rigidbody instantiatedProjectile = (Rigidbody)Instantiate(bullet,transform.position,bullet.transform.rotation);
+			instantiatedProjectile.velocity = transform.TransformDirection(Vector3.forward) * bulletSpeed;
 			// The turret's own rotation is restored after firing, so spread never builds up.
 			transform.rotation = oldRotation;
 			lastShot = Time.time;

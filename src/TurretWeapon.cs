@@ -44,8 +44,8 @@ public class TurretWeapon : MonoBehaviour
 			transform.rotation = rotation;
 			// The bullet spawns at weapon and flies along weapon's forward. The spread is applied
 			// to this transform, so it reaches the bullet only if weapon is a child of it.
-			Rigidbody currentWeapon = (Rigidbody)Instantiate(bullet,weapon.position,bullet.transform.rotation);
-			currentWeapon.velocity = weapon.TransformDirection(Vector3.forward) * bulletSpeed;
+			Rigidbody instantiatedProjectile = (Rigidbody)Instantiate(bullet,weapon.position,bullet.transform.rotation);
+			instantiatedProjectile.velocity = weapon.TransformDirection(Vector3.forward) * bulletSpeed;
 			transform.rotation = oldRotation;
 			lastShot = Time.time;
 		}
