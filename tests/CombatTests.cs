@@ -226,7 +226,6 @@ public class CombatTests
 		Assert.All(puddles, t => Assert.True(t.GetComponent<FireSpreadPoint>().fire.emit));
 	}
 
-	// Issue 7
 	[Fact]
 	public void SpiderInChemicalsMovesAtAThirdForFiveSeconds()
 	{
@@ -267,7 +266,7 @@ public class CombatTests
 		Input.Release("Shoot");
 		Host.Frame();
 		Assert.False(flamethrower.flames.emit);
-		// Issue 18: the flames spread about the weapon's facing by the level's inaccuracy, 3 at level 3.
+		// The flames spread about the weapon's facing by the level's inaccuracy, 3 at level 3.
 		flamethrower.SendMessage("Upgrade");
 		flamethrower.SendMessage("Upgrade");
 		Input.Hold("Shoot");
@@ -338,7 +337,7 @@ public class CombatTests
 		Assert.Equal("Block NE", spider.curWayPoint.transform.root.name);
 		Host.Wait(4f);
 		Assert.True(spider.attacking);
-		// Issue 18: one that starts beside a waypoint (Block NW's at -7, 9) in sight of the player chases at once.
+		// One that starts beside a waypoint (Block NW's at -7, 9) in sight of the player chases at once.
 		AISpider near = Place<AISpider>(EnemyType.Spider, new Vector3(-6.5f, 0.1f, 9));
 		Host.Frame();
 		Host.Frame();
@@ -365,7 +364,7 @@ public class CombatTests
 		Rigidbody bomb = Place<Rigidbody>(EnemyType.Bomb, new Vector3(0, 0.1f, -5));
 		Host.Wait(0.4f);
 		Assert.InRange(bomb.position.z, -5f, -4.8f);   // winding up, it hardly moves
-		// Issue 14: a ram fast enough that the bomb's two colliders would touch in one step hurts once.
+		// A ram fast enough that the bomb's two colliders would touch in one step hurts once.
 		bomb.transform.position = new Vector3(0, 0.1f, -1.15f);
 		bomb.velocity = Vector3.forward * 20;
 		Host.Wait(1f);
@@ -383,7 +382,6 @@ public class CombatTests
 		Assert.Equal(40, Pay.money);
 	}
 
-	// Issue 10
 	[Fact]
 	public void SnakesKilledByExplosionPayFifteenEliteTwentyFive()
 	{
@@ -430,7 +428,6 @@ public class CombatTests
 		Assert.True(miner == null);
 	}
 
-	// Issue 8
 	[Fact]
 	public void MineThePlayerSetsOffHurtsItPushesABarrelAndShowsHeat()
 	{
@@ -470,7 +467,7 @@ public class CombatTests
 		Assert.Equal(30, Pay.money);
 	}
 
-	// Issue 14: whatever drops on a sky spawn lands on open floor, clear of blocks and barrels.
+	// Whatever drops on a sky spawn lands on open floor, clear of blocks and barrels.
 	[Fact]
 	public void EverySkySpawnIsOverOpenFloor()
 	{
@@ -500,7 +497,7 @@ public class CombatTests
 		Assert.Null(Play.Obj("Slime 2"));
 		Assert.Equal(30, Pay.money);
 		Assert.Equal(30, Pay.points);
-		// Issue 18: a wounded head and the end die to one blast; the head passes death on to the end,
+		// A wounded head and the end die to one blast; the head passes death on to the end,
 		// which has paid already.
 		at = Charge(Quiet(true));
 		for (int i = 1; i <= 3; i++) Play.Obj("Slime " + i).transform.position = at + new Vector3(0, 0.1f, 1.2f * i);
@@ -532,7 +529,7 @@ public class CombatTests
 		LaserBotLaser laser = bot.lasers[0].GetComponent<LaserBotLaser>();
 		Host.Wait(1.5f);
 		Vector3 sky = Enumerable.Range(1, 48).Select(i => Play.Obj("Sky Spawn " + i)).Single(g => !g.active).transform.position;
-		Assert.Equal(sky.x, bot.transform.position.x);   // issue 18: dropped straight to the floor
+		Assert.Equal(sky.x, bot.transform.position.x);   // dropped straight to the floor
 		Assert.Equal(sky.z, bot.transform.position.z);
 		Assert.InRange(bot.transform.position.y, -0.05f, 0.05f);
 		Host.Wait(2f);
@@ -561,7 +558,6 @@ public class CombatTests
 		Assert.Equal(2000, Pay.money);
 	}
 
-	// Issue 6
 	[Fact]
 	public void HealthPackGivesHalfMaxHpBelowHalfHealthAndGoes()
 	{
@@ -607,7 +603,7 @@ public class CombatTests
 		Assert.Equal(colors[0], texture.GetPixel(512, 1024));
 		Assert.Equal(colors[65535], texture.GetPixel(767, 1279));
 		Assert.Equal(new Color(), texture.GetPixel(768, 1024));
-		batch.GetComponent<BakeSplat>().Batch(colors, new Vector2(0, 0));   // issue 18: a second bake keeps the first
+		batch.GetComponent<BakeSplat>().Batch(colors, new Vector2(0, 0));   // a second bake keeps the first
 		Assert.Same(texture, batch.renderer.material.mainTexture);
 		Assert.Equal(colors[65535], texture.GetPixel(767, 1279));
 		Assert.Equal(colors[65535], texture.GetPixel(255, 255));

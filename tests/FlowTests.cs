@@ -130,7 +130,7 @@ public class FlowTests
 		Host.Frame();
 		Assert.Equal("SMG", Text("Weapon Name"));
 		Assert.Equal(new[] { false, true, false }, player.weapons.Take(3).Select(w => w.active));
-		// Issue 18: Next Weapon from the last slot goes round to the first.
+		// Next Weapon from the last slot goes round to the first.
 		Points(4200);
 		Host.Wait(2);
 		Play.Press("0");
@@ -226,7 +226,7 @@ public class FlowTests
 		Assert.InRange(end.material.color.a, 0.1f, 0.9f);
 		Host.Wait(2);
 		Assert.True(end.material.color.a <= 0);
-		// Issue 18: Kill pays a live combo's bonus at once and ends it, so it is not paid again.
+		// Kill pays a live combo's bonus at once and ends it, so it is not paid again.
 		Points(10);
 		combo.SendMessage("Increase");
 		Host.Frame();
@@ -267,7 +267,7 @@ public class FlowTests
 		Play.Click(282, 432);
 		Assert.Equal("Oil", Text("Weapon Title"));
 		Assert.Equal("$1500", Text("Upgrade Description"));
-		Play.Click("Tab");   // issue 18: the shotgun's slot, shown again, leaves the special's price alone
+		Play.Click("Tab");   // the shotgun's slot, shown again, leaves the special's price alone
 		Assert.Equal("$1500", Text("Upgrade Description"));
 		Play.Click("Tab");
 		Play.Click("Shop Quit");
