@@ -246,7 +246,6 @@ public class AIMiner : MonoBehaviour
             // the frame, so setting dead afterwards still blocks a second kill in the same frame.
             this.combo.SendMessage("Increase");
             Vector3 v;
-            v = default(Vector3);
             v.x = this.transform.position.x;
             // The explosion keeps its prefab height and takes only x and z from the miner.
             v.y = this.explosion.position.y;

@@ -65,7 +65,6 @@ public class AISlime : MonoBehaviour
     public virtual bool CanSeeTarget()
     {
         RaycastHit hit;
-        hit = default(RaycastHit);
         return Physics.Linecast(this.transform.position, this.target.position, out hit, this.mask.value) && hit.transform == this.target;
     }
 
@@ -270,7 +269,6 @@ public class AISlime : MonoBehaviour
             float dirDot;
             dirDot = Vector3.Dot(dir, forward);
             RaycastHit playerHit;
-            playerHit = default(RaycastHit);
             // Records what blocks the view of the player. Only waypoints under the same root as
             // that blocker are accepted.
             if (this.target && Physics.Linecast(this.transform.position, this.target.position, out playerHit, this.mask.value) && playerHit.transform != this.target)

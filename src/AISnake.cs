@@ -88,7 +88,6 @@ public class AISnake : MonoBehaviour
     public virtual void Die()
     {
         Vector3 v;
-        v = default(Vector3);
         v.x = this.transform.position.x;
         v.y = this.explosion.position.y;
         v.z = this.transform.position.z;

@@ -84,7 +84,7 @@ public class AISpider : MonoBehaviour
 
 	public virtual bool CanSeeTarget()
 	{
-		RaycastHit hitInfo = default(RaycastHit);
+		RaycastHit hitInfo;
 		// The target counts as seen only when it is the first thing on the mask that the linecast
 		// hits. Anything in between blocks sight.
 		return Physics.Linecast(transform.position, target.position, out hitInfo, mask.value) && hitInfo.transform == target;
@@ -254,7 +254,7 @@ public class AISpider : MonoBehaviour
 		{
 			Vector3 dir = Vector3.Normalize(nextWaypoint.transform.position - transform.position);
 			float dirDot = Vector3.Dot(dir, forward);
-			RaycastHit hitInfo = default(RaycastHit);
+			RaycastHit hitInfo;
 			if (target && Physics.Linecast(transform.position, target.position, out hitInfo, mask.value) && hitInfo.transform != target)
 			{
 				curBlockedObject = hitInfo.transform;

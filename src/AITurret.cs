@@ -99,7 +99,7 @@ public class AITurret : MonoBehaviour
 
 	public virtual bool CanSeeTarget()
 	{
-		RaycastHit hitInfo = default(RaycastHit);
+		RaycastHit hitInfo;
 		return Physics.Linecast(transform.position, target.position, out hitInfo, sightMask.value) && hitInfo.transform == target;
 	}
 
